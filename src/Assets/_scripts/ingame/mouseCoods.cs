@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class mouseCoods : MonoBehaviour {
+
+	TextMesh coords;
+
+	void Start () {
+		DontDestroyOnLoad(gameObject);
+		coords = GetComponent<TextMesh>();
+	}
+
+	void Update () {
+	}
+}

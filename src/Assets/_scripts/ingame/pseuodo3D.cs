@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class pseuodo3D : MonoBehaviour {
+
+	public ZorederSprite zp;
+
+	public float offsetY = 0.016f;
+
+	void Start () {
+	
+	}
+
+	void Update () {
+		transform.position = transform.parent.transform.position + new Vector3(0f, offsetY);
+
+		if (zp != null)
+		{
+			zp.OffsetY = transform.position.y - transform.parent.position.y;
+		}
+	}
+}
