@@ -199,6 +199,13 @@ public class id_stream : MonoBehaviour {
 
 	}
 
+	void OnTriggerEnter2D(Collider2D obj){
+		if(id == "ball" && !mt.mscript.goal && (mt.player == mt.eplayer.player1 || mt.AI || mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers)){
+			if(obj.tag == "vorota1"){ mt.mscript.SetGoal(mt.eplayer.player2, true); }
+			if(obj.tag == "vorota2"){ mt.mscript.SetGoal(mt.eplayer.player1, true); }
+		}
+	}
+
 	public void SetBallPos(){
 	}
 

@@ -1,0 +1,70 @@
+// The start: plays Unity's part for Mini Hockey. Registers the scenes and prefabs, loads "logo" and runs frames
+// in real time, reading the player's commands from standard input, one a line (coordinates in world units):
+//   tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+
+public static class Program {
+
+	public static int Main (string[] args) {
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		Host.Output = Console.Out;
+		Scenes.RegisterAll ();
+		Host.Load ("logo");
+
+		BlockingCollection<string> lines = new BlockingCollection<string> ();
+		new Thread (() => {
+			string l;
+			while ((l = Console.ReadLine ()) != null) lines.Add (l);
+			lines.CompleteAdding ();
+		}) { IsBackground = true }.Start ();
+
+		Stopwatch clock = Stopwatch.StartNew ();
+		double waitUntil = 0;
+		while (!Host.QuitRequested) {
+			string cmd;
+			if (Time.time >= waitUntil && lines.TryTake (out cmd)) {
+				waitUntil = Command (cmd, waitUntil);
+				continue;
+			}
+			if (lines.IsCompleted && Time.time >= waitUntil) break;
+			Host.Step ();
+			double ahead = Time.time - clock.Elapsed.TotalSeconds;
+			if (ahead > 0) Thread.Sleep ((int) (ahead * 1000));
+		}
+		return 0;
+	}
+
+	static double Command (string line, double waitUntil) {
+		string[] a = line.Trim ().Split (' ', StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0) return waitUntil;
+		Console.WriteLine ("> " + line.Trim ());
+		try {
+			switch (a[0]) {
+			case "tap": Host.Tap (new Vector2 (F (a[1]), F (a[2]))); break;
+			case "drag": Host.Drag (new Vector2 (F (a[1]), F (a[2])), new Vector2 (F (a[3]), F (a[4]))); break;
+			case "key": if (a[1] == "escape") Host.PressKey (KeyCode.Escape); break;
+			case "wait": return Time.time + F (a[1]);
+			case "show": Show (); break;
+			case "quit": Application.Quit (); break;
+			default: Console.WriteLine ("commands: tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit"); break;
+			}
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+			Console.WriteLine ("bad command: " + line);
+		}
+		return waitUntil;
+	}
+
+	static float F (string s) { return float.Parse (s, CultureInfo.InvariantCulture); }
+
+	// what the screen holds: the texts of the active objects
+	public static void Show () {
+		Console.WriteLine ("--- " + Application.loadedLevelName + " (money " + mt.money + ") ---");
+		foreach (string t in Host.ScreenTexts ()) Console.WriteLine ("  " + t);
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Menu navigation and the local match (AI and two players), through the scenes as the example joins them.
+public class MatchTests : GameTest {
+
+	[Fact]
+	public void MenuButtonRecordsHistoryAndBackReturnsAlongIt () {
+		Load ("main_menu");
+		Tap ("stats");
+		Assert.Equal ("stats", Application.loadedLevelName);
+		Assert.Equal (new[] { "main_menu" }, mt.sreturn);
+		Tap ("back");
+		Assert.Equal ("main_menu", Application.loadedLevelName);
+		Assert.Empty (mt.sreturn);
+	}
+
+	static void StartMode (string mode) {
+		mt.money = 100;
+		Load ("main_menu");
+		Tap ("mode_" + mode + "_button");
+		Host.Run (0.5f);
+		Assert.Equal ("game", Application.loadedLevelName);
+	}
+
+	// runs frames until the condition holds (or fails after the given game time)
+	static void RunUntil (Func<bool> done, float seconds = 20f) {
+		for (float t = 0; t < seconds && !done (); t += Host.FrameTime) Host.Step ();
+		Assert.True (done ());
+	}
+
+	static void Kick (GameObject chip, Vector2 back) {
+		Vector2 p = chip.transform.position;
+		Host.Drag (p, p + back);
+	}
+
+	// the side that has the move puts the ball before the goal it attacks and shoots it in
+	static void ShootIntoGoal (string chip, float side) {
+		RunUntil (() => mt.player != mt.eplayer.none && !mt.findVel && !mt.mscript.goal);
+		GameObject c = Obj (chip);
+		Obj ("ball").transform.position = new Vector3 (6f * side, 0);
+		c.transform.position = new Vector3 (4.5f * side, 0);
+		Host.Step ();
+		Kick (c, new Vector2 (-1.8f * side, 0));
+		RunUntil (() => mt.mscript.goal, 5);
+		Host.Run (4.5f);
+	}
+
+	[Fact]
+	public void AiMatchKicksPassesTurnsScoresAndEnds () {
+		StartMode ("ai");
+		Assert.Equal (gameModes.emodes.ai, mt.mode);
+		Assert.Equal (50, mt.money);
+		Assert.Equal (mt.eplayer.player1, mt.player);
+
+		// idle on the move: the hint hand shows
+		Host.Run (11f);
+		Assert.True (Obj ("hand").activeSelf);
+
+		// a drag under 0.6 kicks nothing; a longer one kicks harder
+		GameObject chip = Obj ("player1_0");
+		Kick (chip, new Vector2 (-0.4f, 0));
+		Assert.Equal (0, mt.countkick);
+		Kick (chip, new Vector2 (-1.0f, 0));
+		float slow = chip.GetComponent<Rigidbody2D> ().velocity.magnitude;
+		Assert.True (slow > 0);
+		Assert.Equal (1, mt.countkick);
+
+		// when everything stops the AI has the move, kicks back and gives it back
+		RunUntil (() => mt.player == mt.eplayer.player2);
+		RunUntil (() => mt.countkick == 2);
+		RunUntil (() => mt.player == mt.eplayer.player1);
+
+		GameObject chip2 = Obj ("player1_1");
+		Kick (chip2, new Vector2 (-2f, 0));
+		Assert.True (chip2.GetComponent<Rigidbody2D> ().velocity.magnitude > slow);
+
+		// a chip pushed into a goal area is set back on the field
+		RunUntil (() => mt.player == mt.eplayer.player1, 30);
+		GameObject inGoal = Obj ("player1_2");
+		inGoal.transform.position = new Vector3 (-7.5f, 0);
+		RunUntil (() => inGoal.transform.position.x > -6.9f, 3);
+
+		// three goals win the bid twice over
+		for (int g = 1; g <= 3; g++) {
+			RunUntil (() => mt.player == mt.eplayer.player1, 30);
+			ShootIntoGoal ("player1_3", 1);
+			Assert.Equal (g, mt.scoreP1);
+			if (g < 3) Assert.Equal (g + ":0", Obj ("score").GetComponent<TextMesh> ().text);
+		}
+		Assert.True (Obj ("endlevel").activeSelf);
+		Assert.Equal (loc.get ("winner"), Obj ("end_title").GetComponent<TextMesh> ().text);
+		Assert.Equal (150, mt.money);
+		Assert.Equal (1, PlayerPrefs.GetInt ("win"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("fwin"));
+		Assert.Equal (3, PlayerPrefs.GetInt ("goals"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("gameplayes"));
+		Assert.True (PlayerPrefs.GetInt ("total_exp") > 0);
+
+		Tap ("end_back");
+		Assert.Equal ("main_menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FirstKickIntoGoalIsAFoulAndTurnTimeRunsOut () {
+		StartMode ("ai");
+		ShootIntoGoal ("player1_0", 1);
+		Assert.Equal (0, mt.scoreP1);
+		Assert.Equal (mt.eplayer.player2, mt.player);
+		RunUntil (() => mt.player == mt.eplayer.player1, 40);
+
+		// left idle, the 30 seconds pass the move
+		Host.Run (31f);
+		Assert.Equal (mt.eplayer.player2, mt.player);
+	}
+
+	[Fact]
+	public void TwoPlayersAlternateControl () {
+		StartMode ("twoplayers");
+		Assert.NotEqual (mt.eplayer.none, mt.player);
+		for (int turn = 0; turn < 2; turn++) {
+			mt.eplayer side = mt.player;
+			string other = side == mt.eplayer.player1 ? "player2_0" : "player1_0";
+			Kick (Obj (other), new Vector2 (0, 1.5f));
+			Assert.Equal (turn, mt.countkick);	// the side without the move cannot kick
+			float dir = side == mt.eplayer.player1 ? -1 : 1;
+			Kick (Obj (side + "_0"), new Vector2 (1.5f * dir, 0));
+			Assert.Equal (turn + 1, mt.countkick);
+			RunUntil (() => mt.player != side);
+		}
+	}
+}
