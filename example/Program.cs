@@ -66,5 +66,7 @@ public static class Program {
 	public static void Show () {
 		Console.WriteLine ("--- " + Application.loadedLevelName + " (money " + mt.money + ") ---");
 		foreach (string t in Host.ScreenTexts ()) Console.WriteLine ("  " + t);
+		foreach (id_stream s in UnityEngine.Object.FindObjectsOfType<id_stream> ())
+			Console.WriteLine ("  " + s.id + " at " + s.transform.position.x.ToString ("0.0") + " " + s.transform.position.y.ToString ("0.0"));
 	}
 }

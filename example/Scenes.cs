@@ -287,6 +287,7 @@ public static partial class Scenes {
 		h.anim = h.hand.AddComponent<Animator> ();
 		h.hand2 = Text ("hand2", 0, 0, "[hint: tap twice]").gameObject;
 		h.anim2 = h.hand2.AddComponent<Animator> ();
+		h.hand2.SetActive (false);
 		h.line = Obj ("hint_line", 0, 0).AddComponent<LineRenderer> ();
 		h.scissors = Obj ("scissors", 0, 0);
 		h.scissors.SetActive (false);

@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable {
 		Host.Reset ();
 		Host.Output = Log;
 		Host.UsePrefs (prefs);
+		UnityEngine.Random.seed = 1;
 		mt.money = mt.total_exp = mt.current_exp = mt.level_exp = 0;
 		mt.user1 = new mt.user (); mt.user2 = new mt.user ();
 		mt.mode = mt.fmode = gameModes.emodes.none;

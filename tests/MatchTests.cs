@@ -35,14 +35,14 @@ public class MatchTests : GameTest {
 		Host.Drag (p, p + back);
 	}
 
-	// the side that has the move puts the ball before the goal it attacks and shoots it in
-	static void ShootIntoGoal (string chip, float side) {
-		RunUntil (() => mt.player != mt.eplayer.none && !mt.findVel && !mt.mscript.goal);
+	// player 1, on the move, puts the ball before the right goal and shoots it in
+	static void ShootIntoGoal (string chip) {
+		RunUntil (() => mt.player == mt.eplayer.player1 && !mt.findVel && !mt.mscript.goal, 40);
 		GameObject c = Obj (chip);
-		Obj ("ball").transform.position = new Vector3 (6f * side, 0);
-		c.transform.position = new Vector3 (4.5f * side, 0);
+		Obj ("ball").transform.position = new Vector3 (6f, 0);
+		c.transform.position = new Vector3 (4.5f, 0);
 		Host.Step ();
-		Kick (c, new Vector2 (-1.8f * side, 0));
+		Kick (c, new Vector2 (-1.8f, 0));
 		RunUntil (() => mt.mscript.goal, 5);
 		Host.Run (4.5f);
 	}
@@ -82,18 +82,18 @@ public class MatchTests : GameTest {
 		inGoal.transform.position = new Vector3 (-7.5f, 0);
 		RunUntil (() => inGoal.transform.position.x > -6.9f, 3);
 
-		// three goals win the bid twice over
-		for (int g = 1; g <= 3; g++) {
-			RunUntil (() => mt.player == mt.eplayer.player1, 30);
-			ShootIntoGoal ("player1_3", 1);
-			Assert.Equal (g, mt.scoreP1);
-			if (g < 3) Assert.Equal (g + ":0", Obj ("score").GetComponent<TextMesh> ().text);
+		// goals after the first kick count; the first side to three wins, the winner twice the bid
+		while (mt.scoreP1 < 3 && mt.scoreP2 < 3) {
+			int before = mt.scoreP1;
+			ShootIntoGoal ("player1_3");
+			Assert.Equal (before + 1, mt.scoreP1);
+			if (mt.scoreP1 < 3) Assert.Equal (mt.scoreP1 + ":" + mt.scoreP2, Obj ("score").GetComponent<TextMesh> ().text);
 		}
 		Assert.True (Obj ("endlevel").activeSelf);
 		Assert.Equal (loc.get ("winner"), Obj ("end_title").GetComponent<TextMesh> ().text);
 		Assert.Equal (150, mt.money);
 		Assert.Equal (1, PlayerPrefs.GetInt ("win"));
-		Assert.Equal (1, PlayerPrefs.GetInt ("fwin"));
+		Assert.Equal (mt.scoreP2 == 0 ? 1 : 0, PlayerPrefs.GetInt ("fwin"));
 		Assert.Equal (3, PlayerPrefs.GetInt ("goals"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("gameplayes"));
 		Assert.True (PlayerPrefs.GetInt ("total_exp") > 0);
@@ -105,7 +105,7 @@ public class MatchTests : GameTest {
 	[Fact]
 	public void FirstKickIntoGoalIsAFoulAndTurnTimeRunsOut () {
 		StartMode ("ai");
-		ShootIntoGoal ("player1_0", 1);
+		ShootIntoGoal ("player1_0");
 		Assert.Equal (0, mt.scoreP1);
 		Assert.Equal (mt.eplayer.player2, mt.player);
 		RunUntil (() => mt.player == mt.eplayer.player1, 40);

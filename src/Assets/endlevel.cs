@@ -163,7 +163,7 @@ public class endlevel : MonoBehaviour {
     //avatar
     string avatarData="noData";
     if (mt.user2.ico!=null){
-    avatarData=fox.ConvertByteDataToString(mt.user2.ico.texture.EncodeToPNG());}
+    avatarData=streaming.ConvertByteDataToString(mt.user2.ico.texture.EncodeToPNG());}
     PlayerPrefs.SetString("friendphoto-"+id_friend,avatarData);
     PlayerPrefs.SetString("friendname-"+id_friend,mt.user2.name);
     }

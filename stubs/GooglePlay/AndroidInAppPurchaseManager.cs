@@ -26,11 +26,11 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	public static Action<BillingResult> ActionProductPurchased = delegate { };
 	public AndroidInventory inventory { get; } = new AndroidInventory();
 
-	public void loadStore() { ActionBillingSetupFinished(new BillingResult { isSuccess = true }); }
+	public void loadStore() { SA_Events.Live(ref ActionBillingSetupFinished)(new BillingResult { isSuccess = true }); }
 
 	public void purchase(string SKU) {
 		Debug.Log("[store] purchase " + SKU + ": not paid");
-		ActionProductPurchased(new BillingResult { SKU = SKU });
+		SA_Events.Live(ref ActionProductPurchased)(new BillingResult { SKU = SKU });
 	}
 
 	public void consume(string SKU) { inventory.purchases.Remove(SKU); }

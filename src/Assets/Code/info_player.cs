@@ -73,7 +73,7 @@ public class info_player : MonoBehaviour {
 
 							string data = "noData";
 							if(mt.user2.ico!=null){
-							data = fox.ConvertByteDataToString( mt.user2.ico.texture.EncodeToPNG() );
+							data = streaming.ConvertByteDataToString( mt.user2.ico.texture.EncodeToPNG() );
 							}
 
 							PlayerPrefs.SetString("friendphoto-"+id_friend,data);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class billing_manager : MonoBehaviour {
 
 	public enum SKU{startup, flags}; // товары магазина = их id в Google Play
-	public const int flags = 6; // число флагов в MSD.Flags
+	public const int flags = 8; // число флагов в MSD.Flags
 	public static bool isSuccess; // магазин подключен
 	static bool consume; // покупку расходуем, чтобы её можно было купить снова
 
@@ -12,11 +12,6 @@ public class billing_manager : MonoBehaviour {
 		AndroidInAppPurchaseManager.ActionBillingSetupFinished += OnSetup;
 		AndroidInAppPurchaseManager.ActionProductPurchased += OnPurchased;
 		AndroidInAppPurchaseManager.instance.loadStore();
-	}
-
-	void OnDestroy () {
-		AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnSetup;
-		AndroidInAppPurchaseManager.ActionProductPurchased -= OnPurchased;
 	}
 
 	void OnSetup(BillingResult result){

@@ -292,7 +292,7 @@ public class friend_card : MonoBehaviour {
 		
 									string picturestring = "noData";
 										
-									picturestring = fox.ConvertByteDataToString (UserIco.sprite.texture.EncodeToPNG ());
+									picturestring = streaming.ConvertByteDataToString (UserIco.sprite.texture.EncodeToPNG ());
 									PlayerPrefs.SetString ("friendphoto-" + id, picturestring);
 									PlayerPrefs.SetString ("friendname-" + id, NamePlayer.text);
 								}

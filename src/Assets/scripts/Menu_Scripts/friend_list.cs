@@ -33,7 +33,7 @@ public class friend_list : MonoBehaviour {
 				string picturestring = PlayerPrefs.GetString ("friendphoto-"+tcard.id);
 				if (picturestring != "noData") {
 					Texture2D tex = new Texture2D (1, 1);
-					tex.LoadImage (fox.ConvertStringToByteData (picturestring));
+					tex.LoadImage (streaming.ConvertStringToByteData (picturestring));
 					tcard.UserIco.sprite = tcard.CreateSpriteFromTexture (tex);
 				}
 

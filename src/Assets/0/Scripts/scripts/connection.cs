@@ -16,6 +16,7 @@ public class connection : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 		
 		GooglePlayConnection.ActionConnectionResultReceived += ACRR; // делегат на проверку соединения с плеящ маркетом
+		GooglePlayConnection.instance.connect();
 		
 		mt.LoadSoundSetting(); // загрузка настроек звука
 		string autodate = DateTime.Now.ToString("MM/dd/yyyy");
