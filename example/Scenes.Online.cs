@@ -30,7 +30,6 @@ public static partial class Scenes {
 
 	static partial void Logo_Online () {
 		Obj ("fox", 0, 0).AddComponent<fox> ();
-		foreach (string n in new[] { "connection", "prepare", "gstat_manager" }) Object.DontDestroyOnLoad (GameObject.Find (n)); // TEMP until the lead's logo keeps them
 	}
 
 	static partial void MainMenu_Online () {

@@ -37,8 +37,9 @@ public class MatchTests : GameTest {
 
 	// player 1, on the move, puts the ball before the right goal and shoots it in
 	static void ShootIntoGoal (string chip) {
-		RunUntil (() => mt.player == mt.eplayer.player1 && !mt.findVel && !mt.mscript.goal, 40);
+		RunUntil (() => mt.player == mt.eplayer.player1 && !mt.kick && !mt.findVel && !mt.mscript.goal, 40);
 		GameObject c = Obj (chip);
+		for (int i = 0; i < 4; i++) Obj ("player2_" + i).transform.position = new Vector3 (1f + 1.5f * i, i < 2 ? 3f : -3f);
 		Obj ("ball").transform.position = new Vector3 (6f, 0);
 		c.transform.position = new Vector3 (4.5f, 0);
 		Host.Step ();
@@ -77,16 +78,19 @@ public class MatchTests : GameTest {
 		Assert.True (chip2.GetComponent<Rigidbody2D> ().velocity.magnitude > slow);
 
 		// a chip pushed into a goal area is set back on the field
-		RunUntil (() => mt.player == mt.eplayer.player1, 30);
+		RunUntil (() => mt.player == mt.eplayer.player2);
+		RunUntil (() => mt.player == mt.eplayer.player1 && !mt.findVel, 40);
 		GameObject inGoal = Obj ("player1_2");
 		inGoal.transform.position = new Vector3 (-7.5f, 0);
-		RunUntil (() => inGoal.transform.position.x > -6.9f, 3);
+		RunUntil (() => Mathf.Abs (inGoal.transform.position.y) > 1.7f || inGoal.transform.position.x > -6.5f, 3);
 
-		// goals after the first kick count; the first side to three wins, the winner twice the bid
+		// a goal counts after more than one kick, else it is a foul; the first side to three wins, the winner twice the bid
 		while (mt.scoreP1 < 3 && mt.scoreP2 < 3) {
+			RunUntil (() => mt.player == mt.eplayer.player1 && !mt.kick && !mt.findVel && !mt.mscript.goal, 40);
 			int before = mt.scoreP1;
+			bool counts = mt.countkick > 0;
 			ShootIntoGoal ("player1_3");
-			Assert.Equal (before + 1, mt.scoreP1);
+			Assert.Equal (counts ? before + 1 : before, mt.scoreP1);
 			if (mt.scoreP1 < 3) Assert.Equal (mt.scoreP1 + ":" + mt.scoreP2, Obj ("score").GetComponent<TextMesh> ().text);
 		}
 		Assert.True (Obj ("endlevel").activeSelf);

@@ -53,7 +53,7 @@ public class OnlineTests : GameTest {
 		Host.HostMap["updates.example"] = "127.0.0.1:" + updates.Port;
 		mt.isSip = false;
 		Load ("logo");
-		Run (10, () => fox.isLogin); Assert.True (fox.isLogin, "sip=" + mt.sip + " isSip=" + mt.isSip + " t=" + Time.time + Log);
+		Until (() => fox.isLogin, 60);	// the start-up download runs on the thread pool: allow it real time
 		Assert.True (mt.online);
 	}
 

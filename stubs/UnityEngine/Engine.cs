@@ -158,7 +158,7 @@ namespace UnityEngine {
 		}
 
 		// ---- destruction ----
-		internal static void DestroyLater(Object o) { if (!pendingDestroy.Contains(o)) pendingDestroy.Add(o); }
+		internal static void DestroyLater(Object o) { if (!pendingDestroy.Exists(x => ReferenceEquals(x, o))) pendingDestroy.Add(o); }
 		internal static void Kill(Object obj) {
 			if (obj.destroyed) return;
 			if (obj is GameObject g) {
@@ -168,7 +168,7 @@ namespace UnityEngine {
 				Output.WriteLine("[error] Can't destroy Transform component of '" + obj.name + "'.");
 			} else if (obj is Component c) {
 				if (c is MonoBehaviour b) { Sleep(b); if (b.awoken) Call(b, "OnDestroy"); }
-				c.destroyed = true; c.go?.comps.Remove(c);
+				c.go?.comps.RemoveAll(x => ReferenceEquals(x, c)); c.destroyed = true;
 			} else obj.destroyed = true;
 		}
 		// OnDisable for all, then OnDestroy for all, then all gone (a scene unloads as a whole).
@@ -176,8 +176,8 @@ namespace UnityEngine {
 			var tree = new List<GameObject>(); foreach (var r in roots) Gather(r, tree);
 			foreach (var x in tree) foreach (var c in x.comps.ToArray()) if (c is MonoBehaviour b) Sleep(b);
 			foreach (var x in tree) foreach (var c in x.comps.ToArray()) if (c is MonoBehaviour b && b.awoken && !b.destroyed) Call(b, "OnDestroy");
+			foreach (var r in roots) r.transform.parentT?.children.RemoveAll(x => ReferenceEquals(x, r.transform));
 			foreach (var x in tree) { x.destroyed = true; foreach (var c in x.comps) c.destroyed = true; }
-			foreach (var r in roots) r.transform.parentT?.children.Remove(r.transform);
 		}
 		static void Gather(GameObject g, List<GameObject> l) { l.Add(g); foreach (var ch in g.transform.children) Gather(ch.gameObject, l); }
 		static void FlushDestroys() {

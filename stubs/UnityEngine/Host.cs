@@ -107,7 +107,8 @@ namespace UnityEngine {
 
 		public static void Mouse(Vector2 world, bool held) {
 			var cam = Camera.main;
-			Input.position = cam != null ? cam.WorldToScreenPoint(new Vector3(world.x, world.y, 0)) : (Vector3)world;
+			var p = cam != null ? cam.WorldToScreenPoint(new Vector3(world.x, world.y, 0)) : (Vector3)world;
+			Input.position = new Vector3(p.x, p.y, 0);
 			Input.held = held;
 		}
 		public static void Tap(Vector2 world) { Mouse(world, true); Step(); Mouse(world, false); Step(); }

@@ -38,7 +38,7 @@ namespace UnityEngine {
 			if (p == parentT) return;
 			for (var a = p; a != null; a = a.parentT) if (a == this) return;
 			Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
-			parentT?.children.Remove(this);
+			parentT?.children.RemoveAll(x => ReferenceEquals(x, this));
 			parentT = p;
 			p?.children.Add(this);
 			if (worldPositionStays) {
