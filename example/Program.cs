@@ -1,6 +1,9 @@
 // The start: plays Unity's part for Mini Hockey. Registers the scenes and prefabs, loads "logo" and runs frames
 // in real time, reading the player's commands from standard input, one a line (coordinates in world units):
 //   tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit
+// and what the services' side does (Scenes.Plugins.cs): invite NAME | accept NAME (a Google Play invitation or its
+// acceptance arrives) | dialog yes|no (answers the Android dialog) | plus (presses the Google+ button) |
+// video REWARD (the ad network holds a rewarded video) | facebook ID NAME (a Facebook friend) | fbpick ID (picked in the invite box)
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -52,7 +55,7 @@ public static class Program {
 			case "wait": return Time.time + F (a[1]);
 			case "show": Show (); break;
 			case "quit": Application.Quit (); break;
-			default: Console.WriteLine ("commands: tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit"); break;
+			default: if (!Scenes.PluginCommand (a)) Console.WriteLine ("commands: tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit | invite NAME | accept NAME | dialog yes|no | plus | video REWARD | facebook ID NAME | fbpick ID"); break;
 			}
 		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
 			Console.WriteLine ("bad command: " + line);

@@ -1,15 +1,14 @@
-// The shop's scenes: "settings" (sound, language, login), "shop" (skin patterns, fields, formations in tabbed
+// The settings panel of the main menu (sound, language, login); the shop's scenes: "shop" (skin patterns, fields, formations in tabbed
 // carousels; in-app packs; the way to the constructor), "patterns_construct" (five cards of own skins) and
 // "skin_editor" (a base and a skin chosen in carousels, then paid).
 using UnityEngine;
 
 public static partial class Scenes {
 
-	public static readonly Vector2 ShopButton = new Vector2 (2.5f, -3), SettingsButton = new Vector2 (7.3f, -3);
+	public static readonly Vector2 ShopButton = new Vector2 (2.5f, -3);
 	static GameObject skinItem;
 
 	static partial void Register_Shop () {
-		Host.RegisterScene ("settings", Settings);
 		Host.RegisterScene ("shop", Shop);
 		Host.RegisterScene ("patterns_construct", Construct);
 		Host.RegisterScene ("skin_editor", Editor);
@@ -30,7 +29,7 @@ public static partial class Scenes {
 
 	static partial void MainMenu_Shop () {
 		Button<button> ("shop", ShopButton.x, ShopButton.y, "shop").scene = "shop";
-		Button<button> ("settings", SettingsButton.x, SettingsButton.y, "settings").scene = "settings";
+		Settings ();
 	}
 
 	static partial void Game_Shop (main m) {
@@ -44,20 +43,18 @@ public static partial class Scenes {
 		return Text (name + "_text", x, y, label, go.transform);
 	}
 
-	// ---- "settings"
+	// ---- the settings panel
 
 	static void Settings () {
-		Camera ();
 		settingsMainMenu s = Obj ("settingsMainMenu", 0, 0).AddComponent<settingsMainMenu> ();
-		s.sound = SprBtn ("sound", -4, 0, "sound").transform.parent.gameObject;
+		s.sound = SprBtn ("sound", -7.3f, -4.4f, "sound").transform.parent.gameObject;
 		s.sound_on = Blank (); s.sound_off = Blank ();
-		s.tlang = SprBtn ("lang", 0, 0, "");
+		s.tlang = SprBtn ("lang", -5.3f, -4.4f, "");
 		s.lang = s.tlang.transform.parent.gameObject;
 		s.rus = Blank (); s.eng = Blank (); s.che = Blank (); s.germ = Blank ();
 		s.ispan = Blank (); s.port = Blank (); s.slovak = Blank (); s.ukr = Blank ();
-		s.tlogin = SprBtn ("login", 4, 0, "");
+		s.tlogin = SprBtn ("login", -3.3f, -4.4f, "");
 		s.login = s.tlogin.transform.parent.gameObject;
-		Button<but_return> ("back", BackButton.x, BackButton.y, "<");
 	}
 
 	// ---- "shop"

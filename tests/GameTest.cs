@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable {
 		Host.Output = Log;
 		Host.UsePrefs (prefs);
 		UnityEngine.Random.seed = 1;
+		PlayerPrefs.SetInt ("firstgame", 1);	// the first-run gift of 1000 coins is had
 		mt.money = mt.total_exp = mt.current_exp = mt.level_exp = 0;
 		mt.user1 = new mt.user (); mt.user2 = new mt.user ();
 		mt.mode = mt.fmode = gameModes.emodes.none;

@@ -23,7 +23,7 @@ public class ShopTests : GameTest {
 	[Fact]
 	public void LanguageButtonChangesTheTexts () {
 		PlayerPrefs.SetString ("lang", "Eng");
-		Load ("settings");
+		Load ("main_menu");
 		Assert.Equal ("Log in", Text ("login_text"));
 		Tap ("lang");
 		Assert.Equal ("Cze", PlayerPrefs.GetString ("lang"));
@@ -50,7 +50,7 @@ public class ShopTests : GameTest {
 
 	[Fact]
 	public void PromoCodeKnownAddsCoinsWrongChangesNothing () {
-		loc.default_language = SystemLanguage.German;
+		PlayerPrefs.SetString ("lang", "Ger");
 		Load ("main_menu");
 		EnterCode ("1111111");
 		Assert.Equal (0, mt.money);
