@@ -86,6 +86,7 @@ namespace UnityEngine {
 				RunInvokes();
 				RunCoroutines();
 				ForEach("LateUpdate");
+				ForEach("OnGUI");
 				foreach (var e in animDue.ToArray()) if (e.at <= now + 1e-6) { animDue.Remove(e); if (!e.g.destroyed) Send(e.g, e.method, null, false); }
 				EndOfFrame();
 			} finally { inFrame = false; }

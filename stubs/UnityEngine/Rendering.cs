@@ -98,6 +98,10 @@ namespace UnityEngine {
 	}
 
 	public class GUI {
-		public static bool Button(Rect position, string text) => false;
+		// pressed in the frame the mouse goes down inside it (GUI space: pixels, y from the top)
+		public static bool Button(Rect position, string text) {
+			float x = Input.position.x, y = Screen.height - Input.position.y;
+			return Input.down && x >= position.x && x <= position.xMax && y >= position.y && y <= position.yMax;
+		}
 	}
 }
