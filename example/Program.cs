@@ -1,6 +1,6 @@
 // The start: plays Unity's part for Mini Hockey. Registers the scenes and prefabs, loads "logo" and runs frames
 // in real time, reading the player's commands from standard input, one a line (coordinates in world units):
-//   tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit
+//   tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | type TEXT (into the input field) | quit
 // and what the services' side does (Scenes.Plugins.cs): invite NAME | accept NAME (a Google Play invitation or its
 // acceptance arrives) | dialog yes|no (answers the Android dialog) | plus (presses the Google+ button) |
 // video REWARD (the ad network holds a rewarded video) | facebook ID NAME (a Facebook friend) | fbpick ID (picked in the invite box)
@@ -54,8 +54,9 @@ public static class Program {
 			case "key": if (a[1] == "escape") Host.PressKey (KeyCode.Escape); break;
 			case "wait": return Time.time + F (a[1]);
 			case "show": Show (); break;
+			case "type": foreach (UnityEngine.UI.InputField f in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField> ()) f.text = line.Trim ().Substring (5); break;
 			case "quit": Application.Quit (); break;
-			default: if (!Scenes.PluginCommand (a)) Console.WriteLine ("commands: tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | quit | invite NAME | accept NAME | dialog yes|no | plus | video REWARD | facebook ID NAME | fbpick ID"); break;
+			default: if (!Scenes.PluginCommand (a)) Console.WriteLine ("commands: tap X Y | drag X1 Y1 X2 Y2 | key escape | wait SECONDS | show | type TEXT | quit | invite NAME | accept NAME | dialog yes|no | plus | video REWARD | facebook ID NAME | fbpick ID"); break;
 			}
 		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
 			Console.WriteLine ("bad command: " + line);

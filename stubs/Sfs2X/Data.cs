@@ -23,9 +23,7 @@ namespace Sfs2X.Entities.Data {
 
 	public class SFSArray : ISFSArray {
 		internal readonly List<object> items = new List<object> ();
-		public static SFSArray NewInstance () { return new SFSArray (); }
 		public int Size () { return items.Count; }
-		public void Add (object value) { items.Add (value); }
 		public void AddBool (bool value) { items.Add (value); }
 		public void AddInt (int value) { items.Add (value); }
 		public void AddUtfString (string value) { items.Add (value); }
@@ -40,7 +38,6 @@ namespace Sfs2X.Entities.Data {
 
 	public class SFSObject {
 		internal readonly Dictionary<string, object> map = new Dictionary<string, object> ();
-		public static SFSObject NewInstance () { return new SFSObject (); }
 		public IEnumerable<string> GetKeys () { return map.Keys; }
 		public object Get (string key) { return map[key]; }
 		public void Put (string key, object value) { map[key] = value; }
@@ -48,7 +45,6 @@ namespace Sfs2X.Entities.Data {
 		public void PutInt (string key, int value) { map[key] = value; }
 		public void PutUtfString (string key, string value) { map[key] = value; }
 		public void PutSFSArray (string key, ISFSArray value) { map[key] = value; }
-		public void PutSFSObject (string key, SFSObject value) { map[key] = value; }
 		public bool GetBool (string key) { return (bool) map[key]; }
 		public int GetInt (string key) { return (int) map[key]; }
 		public string GetUtfString (string key) { return (string) map[key]; }
