@@ -279,7 +279,8 @@ public static partial class Scenes {
 		m.noiseGate = 0.05f;
 		m.mini_skin1 = MiniSkin ("mini_skin1", -7.5f, 3.5f);
 		m.mini_skin2 = MiniSkin ("mini_skin2", 7.5f, 3.5f);
-		Button<but_return> ("back", BackButton.x, BackButton.y, "<").isDialog = true;
+		but_return back = Button<but_return> ("back", BackButton.x, BackButton.y, "<");
+		back.isDialog = back.escape = back.noEscape = true;	// leaving the match asks first, by tap or by the back key
 
 		// the hint hand
 		help_manager h = g.AddComponent<help_manager> ();
