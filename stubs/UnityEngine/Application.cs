@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public static void Quit() => Host.QuitRequested = true;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage => Host.Language;
-		public static bool isEditor => false;
 	}
 
 	public enum RuntimePlatform {

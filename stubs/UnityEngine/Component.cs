@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public Transform transform => go?.transform;
 		public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string tag) => go.tag == tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -34,8 +33,6 @@ namespace UnityEngine {
 		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-		public void StopAllCoroutines() { foreach (var c in Host.coroutines) if (c.owner == (object)this) c.done = true; }
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
 	}
 
 	public class YieldInstruction { }
@@ -45,9 +42,5 @@ namespace UnityEngine {
 		internal object wait;
 		internal bool done;
 		internal int frame;
-	}
-	public sealed class WaitForSeconds : YieldInstruction {
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }

@@ -224,14 +224,13 @@ namespace UnityEngine {
 			catch (Exception e) { Error(e); co.done = true; return; }
 			var cur = co.routine.Current;
 			if (cur is IEnumerator ie) cur = StartCoroutine(co.owner, ie);
-			if (cur is WaitForSeconds w) cur = now + w.seconds;
 			co.wait = cur; co.frame = Time.frameCount;
 		}
 		static void RunCoroutines() {
 			foreach (var co in coroutines.ToArray()) {
 				if (co.done) continue;
 				if (Object.Dead(co.owner) || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
-				bool ready = Time.frameCount > co.frame && co.wait switch { WWW w => w.isDone, Coroutine c => c.done, double t => now + 1e-6 >= t, _ => true };
+				bool ready = Time.frameCount > co.frame && co.wait switch { WWW w => w.isDone, Coroutine c => c.done, _ => true };
 				if (ready) Advance(co);
 			}
 			coroutines.RemoveAll(c => c.done);

@@ -22,7 +22,6 @@ namespace UnityEngine {
 		public GameObject gameObject => this;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && !destroyed && (t.parentT == null || t.parentT.gameObject.activeInHierarchy);
-		public bool CompareTag(string tag) => this.tag == tag;
 		public void SetActive(bool value) => Host.SetActive(this, value);
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

@@ -6,7 +6,6 @@ namespace UnityEngine {
 	public class Collider2D : Behaviour {
 		public bool isTrigger;
 		public Vector2 offset;
-		public Vector2 center { get => offset; set => offset = value; }
 		public Rigidbody2D attachedRigidbody { get { for (var t = transform; t != null; t = t.parentT) { var b = t.gameObject.GetComponent<Rigidbody2D>(); if (b != null) return b; } return null; } }
 		internal bool Usable => !destroyed && on && go != null && !go.asset && go.activeInHierarchy;
 	}
@@ -22,7 +21,6 @@ namespace UnityEngine {
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
 		public void AddForce(Vector2 force, ForceMode2D mode) { if (!isKinematic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1); }
-		public void MovePosition(Vector2 p) => position = p;
 		internal bool Usable => !destroyed && go != null && !go.asset && go.activeInHierarchy;
 		internal bool Dynamic => Usable && !isKinematic;
 	}
@@ -44,7 +42,6 @@ namespace UnityEngine {
 		public Vector2 point => p;
 		public Vector2 normal => n;
 		public float distance => d;
-		public float fraction => f;
 		public static implicit operator bool(RaycastHit2D h) => !Object.Dead(h.c);
 	}
 
@@ -58,11 +55,6 @@ namespace UnityEngine {
 	public static class Physics2D {
 		public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
 		const float Bounce = 0.8f;
-		static readonly int[] ignore = new int[32];
-		public static void IgnoreLayerCollision(int a, int b, bool ignored = true) {
-			if (ignored) { ignore[a] |= 1 << b; ignore[b] |= 1 << a; } else { ignore[a] &= ~(1 << b); ignore[b] &= ~(1 << a); }
-		}
-		public static bool GetIgnoreLayerCollision(int a, int b) => (ignore[a] & (1 << b)) != 0;
 
 		// ---- world shapes ----
 		struct Shape { internal Collider2D c; internal bool circle; internal Vector2 pos, half; internal float r, cos, sin; }
@@ -189,7 +181,7 @@ namespace UnityEngine {
 		// ---- the fixed step ----
 		static HashSet<long> touching = new HashSet<long>();
 		static Dictionary<long, (Collider2D a, Collider2D b)> triggers = new Dictionary<long, (Collider2D, Collider2D)>();
-		internal static void Clear() { touching.Clear(); triggers.Clear(); Array.Clear(ignore); }
+		internal static void Clear() { touching.Clear(); triggers.Clear(); }
 		static long Key(Collider2D a, Collider2D b) => ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 
 		internal static void Simulate(float dt) {
@@ -211,7 +203,7 @@ namespace UnityEngine {
 					Collider2D a = cols[i], c = cols[j]; Rigidbody2D ba = body[a], bc = body[c];
 					if (a.isTrigger || c.isTrigger || (ba != null && ba == bc)) continue;
 					bool da = ba != null && ba.Dynamic, dc = bc != null && bc.Dynamic;
-					if (!da && !dc || GetIgnoreLayerCollision(a.gameObject.layer, c.gameObject.layer)) continue;
+					if (!da && !dc) continue;
 					Shape sa = ShapeOf(a), sc = ShapeOf(c);
 					if (!Contact(sa, sc, out var n, out float pen)) continue;
 					long k = Key(a, c);
@@ -241,7 +233,7 @@ namespace UnityEngine {
 			for (int i = 0; i < cols.Count; i++) for (int j = i + 1; j < cols.Count; j++) {
 				Collider2D a = cols[i], c = cols[j];
 				if (!a.isTrigger && !c.isTrigger || body[a] == null && body[c] == null || body[a] != null && body[a] == body[c]) continue;
-				if (GetIgnoreLayerCollision(a.gameObject.layer, c.gameObject.layer) || !Contact(ShapeOf(a), ShapeOf(c), out _, out _)) continue;
+				if (!Contact(ShapeOf(a), ShapeOf(c), out _, out _)) continue;
 				over[Key(a, c)] = (a, c);
 			}
 			var old = triggers; triggers = over;

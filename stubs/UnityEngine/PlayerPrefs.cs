@@ -14,17 +14,11 @@ namespace UnityEngine {
 
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0);
-		public static float GetFloat(string key, float defaultValue) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static bool HasKey(string key) => D.ContainsKey(key);
 		public static void DeleteKey(string key) { if (D.Remove(key)) Changed(); }
-		public static void DeleteAll() { D.Clear(); Changed(); }
-		public static void Save() => Flush();
 
 		static void Set(string key, object v) { D[key] = v; Changed(); }
 		// Written at once outside a frame, at the end of the frame inside one.

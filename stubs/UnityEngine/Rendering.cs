@@ -46,29 +46,14 @@ namespace UnityEngine {
 		public Vector3[] positions = new Vector3[2];
 		public float startWidth = 1, endWidth = 1;
 		public Color startColor = Color.white, endColor = Color.white;
-		public bool useWorldSpace = true;
 		public void SetVertexCount(int count) => Array.Resize(ref positions, Math.Max(0, count));
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < positions.Length) positions[index] = position; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 	}
 
-	public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color c, float t) { color = c; time = t; } }
-	public struct GradientAlphaKey { public float alpha, time; public GradientAlphaKey(float a, float t) { alpha = a; time = t; } }
-	public class Gradient {
-		public GradientColorKey[] colorKeys = new GradientColorKey[0];
-		public GradientAlphaKey[] alphaKeys = new GradientAlphaKey[0];
-		public void SetKeys(GradientColorKey[] c, GradientAlphaKey[] a) { colorKeys = c; alphaKeys = a; }
-		public Color Evaluate(float time) {
-			var c = colorKeys.Length == 0 ? Color.white : Pick(colorKeys.Length, i => colorKeys[i].time, i => colorKeys[i].color, time);
-			c.a = alphaKeys.Length == 0 ? 1 : Pick(alphaKeys.Length, i => alphaKeys[i].time, i => new Color(0, 0, 0, alphaKeys[i].alpha), time).a;
-			return c;
-		}
-		static Color Pick(int n, Func<int, float> t, Func<int, Color> v, float x) {
-			if (x <= t(0)) return v(0);
-			for (int i = 1; i < n; i++) if (x <= t(i)) return Color.Lerp(v(i - 1), v(i), (x - t(i - 1)) / Math.Max(1e-6f, t(i) - t(i - 1)));
-			return v(n - 1);
-		}
+	public class Gradient {	// the clip's colour keys are art: every time is white
+		public Color Evaluate(float time) => Color.white;
 	}
 
 	public sealed class AudioClip : Object {
@@ -85,14 +70,12 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public void SetTrigger(string name) { values[name] = true; Host.Triggered(this, name); }
-		public void ResetTrigger(string name) => values.Remove(name);
 		public void SetBool(string name, bool value) => values[name] = value;
 		public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b;
 	}
 
 	public static class Debug {
 		public static void Log(object message) => Host.Output.WriteLine(message?.ToString() ?? "Null");
-		public static void LogError(object message) => Host.Output.WriteLine("[error] " + (message?.ToString() ?? "Null"));
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}

@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get => lp; set => lp = value; }
 		public Quaternion localRotation { get => lr; set => lr = value.Safe(); }
 		public Vector3 localScale { get => ls; set => ls = value; }
-		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 position {
 			get => parentT == null ? lp : parentT.TransformPoint(lp);
 			set => lp = parentT == null ? value : parentT.InverseTransformPoint(value);
@@ -48,8 +47,6 @@ namespace UnityEngine {
 			}
 		}
 		public Transform root { get { var r = this; while (r.parentT != null) r = r.parentT; return r; } }
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public Transform Find(string name) {
 			Transform cur = this;
 			foreach (var part in name.Split('/')) { cur = cur.children.Find(c => !c.destroyed && c.name == part); if (cur == null) return null; }
