@@ -7,13 +7,10 @@ public class timer : MonoBehaviour {
 		if (mt.player == mt.eplayer.none || mt.kick || mt.mscript.goal) {
 			return;
 		}
-		mt.motion = false;
-		if (mt.player == mt.eplayer.player1) {
-			mt.player = mt.eplayer.player2;
+		bool mine = mt.player == mt.eplayer.player1;
+		mt.mscript.Turn ();
+		if (mine) {
 			streaming.AddActionEndTurn (mt.player);
-		} else {
-			mt.player = mt.eplayer.player1;
 		}
-		mt.mscript.setAnimUserState (mt.player);
 	}
 }
