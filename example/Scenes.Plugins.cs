@@ -60,7 +60,7 @@ public static partial class Scenes {
 		v.Lands = Obj ("promo_lands", 1000, 1000, t);
 		Spr ("sp_all", 998, 1003, t); Spr ("sp_new", 1000, 1003, t); Spr ("sp_top", 1002, 1003, t);
 		Spr ("iconGame", 1000, 1002, t);
-		Spr ("obv_play", 1000, 997, t).gameObject.AddComponent<BoxCollider2D> ().size = new Vector2 (2, 1);
+		Spr ("obv_play", 1001.5f, 1000, t).gameObject.AddComponent<BoxCollider2D> ().size = new Vector2 (1.6f, 0.8f);	// between the menu's buttons
 		Spr ("obv_fb", 997, 997, t).gameObject.AddComponent<BoxCollider2D> ();
 		Spr ("obv_caltaza", 1003, 997, t).gameObject.AddComponent<BoxCollider2D> ();
 		v.Your_ico = Blank ();

@@ -1,12 +1,9 @@
-// Stand-in for the Google Analytics component (CGoogleAnalytics, GoogleAnalyticsForApps): records events and sessions, sends nothing.
-using System.Collections.Generic;
+// Stand-in for the Google Analytics component (CGoogleAnalytics, GoogleAnalyticsForApps): prints events and sessions as [analytics], sends nothing.
 using UnityEngine;
 
 public class GoogleAnalyticsForApps {
-	public List<string> events = new List<string>();
-	public int sessions;
-	public void TrackEvent(string category, string action, string label, int value) { events.Add(category + "|" + action + "|" + label + "|" + value); }
-	public void TrackSession(bool start) { if (start) sessions++; }
+	public void TrackEvent(string category, string action, string label, int value) { Host.Output.WriteLine("[analytics] event " + category + " | " + action + " | " + label + " | " + value); }
+	public void TrackSession(bool start) { Host.Output.WriteLine("[analytics] session " + (start ? "start" : "end")); }
 }
 
 public class CGoogleAnalytics : MonoBehaviour {

@@ -1,5 +1,5 @@
 // Stand-in for the Chartboost SDK (ChartboostSDK): interstitials are printed; a rewarded video is cached, shown and
-// completed only while the stand-in holds one (rewardedVideo = its reward; none by default).
+// completed only while the stand-in holds one (rewardedVideo = its reward; none by default). A video shown is used up.
 using System;
 using UnityEngine;
 
@@ -16,9 +16,11 @@ namespace ChartboostSDK {
 		public static bool hasRewardedVideo(CBLocation location) { return cached; }
 		public static void showRewardedVideo(CBLocation location) {
 			if (!cached) return;
+			int reward = rewardedVideo;
 			cached = false;
-			Host.Output.WriteLine("[ad] rewarded video, reward " + rewardedVideo);
-			SA_Events.Live(ref didCompleteRewardedVideo)?.Invoke(location, rewardedVideo);
+			rewardedVideo = 0;
+			Host.Output.WriteLine("[ad] rewarded video, reward " + reward);
+			SA_Events.Live(ref didCompleteRewardedVideo)?.Invoke(location, reward);
 		}
 	}
 }

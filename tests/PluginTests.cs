@@ -58,7 +58,7 @@ public class PluginTests : GameTest {
 	}
 
 	[Fact]
-	public void ExitShowsThePromoPanelInExitFormAndAnAdThenQuits () {
+	public void ExitShowsThePromoPanelInExitFormAndAnAdAndItsButtonQuits () {
 		Load ("main_menu");
 		valratia v = Find<valratia> ();
 		Host.Tap (Scenes.ExitButton);
@@ -66,6 +66,10 @@ public class PluginTests : GameTest {
 		Assert.Same (v.GetComponent<Camera> (), Camera.main);
 		Assert.Contains ("[ad] interstitial", Log.ToString ());
 		Assert.Same (v.exit_ico, GameObject.Find ("obv_play").GetComponent<SpriteRenderer> ().sprite);
+		Host.Run (1);
+		Host.Tap (At ("obv_play") + new Vector2 (0, 1.5f));
+		Assert.False (Host.QuitRequested);
+		Host.Tap (At ("obv_play"));
 		Assert.True (Host.QuitRequested);
 	}
 

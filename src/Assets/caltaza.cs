@@ -14,8 +14,11 @@ public static class caltaza {
 		if (exitPanel) v.setSpriteExit();
 	}
 
+	// valratia calls it on every frame, and on a tap of the panel's button: only that tap (obv_play) closes the panel
 	public static void Hide () {
-		if (!shown) return;
+		if (!shown || !Input.GetMouseButtonDown(0)) return;
+		RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
+		if (hit.collider == null || hit.transform.name != "obv_play") return;
 		shown = false;
 		if (exitPanel) {
 			Application.Quit();
