@@ -133,6 +133,8 @@ public class OnlineTests : GameTest {
 
 	[Fact]
 	public void FriendsShowWhoIsOnlineAndTheSearchListsServerUsers () {
+		Rival ("ghost");
+		rival.sfs.Disconnect ();	// a friend who has quit
 		Rival ("rival");
 		PlayerPrefs.SetString ("friendsList", "rival,ghost");
 		foreach (string f in new[] { "rival", "ghost" }) {
@@ -151,6 +153,18 @@ public class OnlineTests : GameTest {
 		Until (() => Card ("rival") != null);
 		Run (0.1f);
 		Assert.Equal (loc.get ("online"), Card ("rival").t_status.text);
+	}
+
+	[Fact]
+	public void FacebookFriendTheServerHasNotSeenIsInvitedByItsFacebookId () {
+		mt.provider = "fb";
+		SPFacebook.instance.friendsList.Add (new FacebookUserInfo ("7", "Ann Lee"));
+		List<fox.Users> asked = fox.UserList;
+		Host.Load ("fbfriends");
+		Until (() => fox.UserList != asked);	// the server's answer on who is online
+		Run (0.5f);
+		Host.Tap (Card ("Ann\nLee").button.transform.position);
+		Assert.Contains ("[facebook] request to 7", Log.ToString ());
 	}
 
 	static friend_card Card (string name) {

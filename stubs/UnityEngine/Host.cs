@@ -63,7 +63,7 @@ namespace UnityEngine {
 		}
 		static void EndOfFrame() {
 			FlushDestroys();
-			while (pendingLevel != null) { var l = pendingLevel; pendingLevel = null; DoLoad(l); FlushDestroys(); }
+			if (pendingLevel != null) { var l = pendingLevel; pendingLevel = null; DoLoad(l); FlushDestroys(); }	// a level asked for during this load waits for the next frame
 		}
 
 		// One frame, in Unity's order.

@@ -19,7 +19,7 @@ public class GameServer {
 	readonly TcpListener listener;
 	readonly object lk = new object ();
 	readonly List<Client> clients = new List<Client> ();
-	readonly SortedSet<string> known = new SortedSet<string> ();
+	readonly SortedDictionary<string, int> known = new SortedDictionary<string, int> ();	// every name logged in, with its last id
 	readonly Dictionary<int, Room> rooms = new Dictionary<int, Room> (), waiting = new Dictionary<int, Room> ();
 	int ids;
 	public TextWriter Log = TextWriter.Null;
@@ -83,7 +83,7 @@ public class GameServer {
 			string n = m.GetUtfString ("name");
 			c.id = ++ids;
 			c.name = n == "" || Online (n) != null ? "guest" + c.id : n;
-			known.Add (c.name);
+			known[c.name] = c.id;
 			Log.WriteLine (c.name + " logged in, id " + c.id);
 			Emit (c, SFSEvent.LOGIN, "name", c.name, "id", c.id);
 		}
@@ -146,15 +146,15 @@ public class GameServer {
 			if (p.GetBool ("yes")) Join (c, ir);
 			else Emit (ir.users[0], SFSEvent.EXTENSION_RESPONSE, "cmd", "decline", "params", res);
 			return;
-		case "online": // [name, id, online] for each name asked
+		case "online": // [name, id, online] for each name asked that the server has seen
 			SFSArray a = new SFSArray ();
 			ISFSArray names = p.GetSFSArray ("names");
 			for (int i = 0; i < names.Size (); i++) {
-				Client u = Online (names.GetUtfString (i));
+				if (!known.TryGetValue (names.GetUtfString (i), out int id)) continue;
 				SFSArray e = new SFSArray ();
 				e.AddUtfString (names.GetUtfString (i));
-				e.AddInt (u == null ? 0 : u.id);
-				e.AddBool (u != null);
+				e.AddInt (id);
+				e.AddBool (Online (names.GetUtfString (i)) != null);
 				a.AddSFSArray (e);
 			}
 			res.PutSFSArray ("users", a);
@@ -162,7 +162,7 @@ public class GameServer {
 		case "find": // [online, id, name, picture] of the users whose names hold the text, 20 from offset
 			string text = p.GetUtfString ("text").ToLowerInvariant ();
 			int offset = p.GetInt ("offset");
-			List<string> found = known.Where (n => n.ToLowerInvariant ().Contains (text)).ToList ();
+			List<string> found = known.Keys.Where (n => n.ToLowerInvariant ().Contains (text)).ToList ();
 			SFSArray us = new SFSArray ();
 			foreach (string n in found.Skip (offset).Take (20)) {
 				SFSArray e = new SFSArray ();
