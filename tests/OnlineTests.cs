@@ -156,6 +156,19 @@ public class OnlineTests : GameTest {
 	}
 
 	[Fact]
+	public void LoginButtonSignsInAgainAndLogoutClearsTheAutologin () {
+		mt.online = false;	// offline, as after "no" to the update dialog
+		Run (0.1f);
+		Host.Tap (At ("login"));
+		Until (() => Application.loadedLevelName == "main_menu" && mt.online);
+		Run (0.1f);
+		Assert.Equal (loc.get ("logout"), Obj ("login_text").GetComponent<TextMesh> ().text);
+		Host.Tap (At ("login"));
+		Assert.Equal ("", PlayerPrefs.GetString ("autologin"));
+		Until (() => Application.loadedLevelName == "main_menu" && mt.online);
+	}
+
+	[Fact]
 	public void FacebookFriendTheServerHasNotSeenIsInvitedByItsFacebookId () {
 		mt.provider = "fb";
 		SPFacebook.instance.friendsList.Add (new FacebookUserInfo ("7", "Ann Lee"));
