@@ -35,6 +35,20 @@ public class MatchTests : GameTest {
 		Host.Drag (p, p + back);
 	}
 
+	[Fact]
+	public void FullStretchHeldThreeSecondsIsTheMegaShot () {
+		float[] speed = new float[2];
+		for (int i = 0; i < 2; i++) {
+			StartMode ("twoplayers");
+			GameObject c = Obj (mt.player + "_0");	// the side on the move
+			Vector2 p = c.transform.position;
+			Host.Drag (p, p + new Vector2 (0, 2.2f), i * 3.5f);
+			Host.Step ();
+			speed[i] = c.GetComponent<Rigidbody2D> ().velocity.magnitude;
+		}
+		Assert.True (speed[1] > speed[0] * 1.2f, speed[0] + " then " + speed[1]);
+	}
+
 	// player 1, on the move, puts the ball before the right goal and shoots it in
 	static void ShootIntoGoal (string chip) {
 		RunUntil (() => mt.player == mt.eplayer.player1 && !mt.kick && !mt.findVel && !mt.mscript.goal, 40);

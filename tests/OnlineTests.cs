@@ -107,6 +107,7 @@ public class OnlineTests : GameTest {
 		Vector2 p = GameObject.Find ("player1_0").transform.position;
 		Host.Drag (p, p + new Vector2 (0, 1.5f));
 		Until (() => rival.Saw ("Action;kick;"));
+		Assert.True (rival.Saw (";arrow;"));			// the aim arrow was streamed while the drag was held
 		Vector3 before = GameObject.Find ("player2_0").transform.position;
 		rival.Data ("Action;kick;0;-300;0;0;player1_0;0;");
 		Run (1);

@@ -113,10 +113,13 @@ namespace UnityEngine {
 			Input.held = held;
 		}
 		public static void Tap(Vector2 world) { Mouse(world, true); Step(); Mouse(world, false); Step(); }
-		public static void Drag(Vector2 from, Vector2 to) {
-			Mouse(from, true); Step();
-			for (int i = 1; i <= 5; i++) { Mouse(Vector2.Lerp(from, to, i / 5f), true); Step(); }
-			Mouse(to, false); Step();
+		// a finger's drag: about half a second, then held at the end for hold seconds; step runs a frame (Step by default)
+		public static void Drag(Vector2 from, Vector2 to, float hold = 0, Action step = null) {
+			step = step ?? Step;
+			Mouse(from, true); step();
+			for (int i = 1; i <= 24; i++) { Mouse(Vector2.Lerp(from, to, i / 24f), true); step(); }
+			for (double end = now + hold - 1e-6; now < end && !QuitRequested;) step();
+			Mouse(to, false); step();
 		}
 		public static void PressKey(KeyCode key) => Input.nextKeys.Add(key);
 
