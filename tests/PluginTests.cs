@@ -46,7 +46,7 @@ public class PluginTests : GameTest {
 	}
 
 	[Fact]
-	public void RewardedVideoIsOfferedOnlyWhenCachedAndPaysItsReward () {
+	public void RewardedVideoIsOfferedOnlyWhenCachedAndPaysItsRewardOnce () {
 		Load ("main_menu");
 		Assert.False (Obj ("money_panel").GetComponent<money_panel> ().rewardButton.activeSelf);
 
@@ -55,6 +55,8 @@ public class PluginTests : GameTest {
 		Host.Tap (Scenes.RewardButton);
 		Assert.Equal (150, mt.money);
 		Assert.Equal (150, PlayerPrefs.GetInt ("money"));
+		Load ("main_menu");
+		Assert.False (Obj ("money_panel").GetComponent<money_panel> ().rewardButton.activeSelf);	// used up
 	}
 
 	[Fact]
