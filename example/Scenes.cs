@@ -11,6 +11,9 @@ public static partial class Scenes {
 		Host.AnimationEvent ("on", 0.1f, "SetAnimIN");	// the chip's teleport clip
 		Host.AnimationEvent ("on", 0.3f, "SetNewPos");
 		Host.AnimationEvent ("on", 0.5f, "SetAnimOut");
+		Host.AnimationEvent ("player1", 0, "PopupIn");	// the player info popup's clips
+		Host.AnimationEvent ("player2", 0, "PopupIn");
+		Host.AnimationEvent ("out", 0, "PopupOut");
 		Prefabs ();
 		Host.RegisterScene ("logo", Logo);
 		Host.RegisterScene ("main_menu", MainMenu);
@@ -109,7 +112,7 @@ public static partial class Scenes {
 
 	static void Prefabs () {
 		Host.Prefab ("yesno", go => Dialog (go));
-		Host.Prefab ("ok", go => Dialog (go));
+		Host.Prefab ("ok", go => Dialog (go).bNo.SetActive (false));	// its OK button only
 		Host.Prefab ("code", go => {
 			go.AddComponent<Animator> ();
 			codeEnter c = go.AddComponent<codeEnter> ();
@@ -127,7 +130,7 @@ public static partial class Scenes {
 		});
 	}
 
-	static void Dialog (GameObject go) {
+	static win Dialog (GameObject go) {
 		go.AddComponent<Animator> ();
 		win w = go.AddComponent<win> ();
 		Transform t = go.transform;
@@ -137,6 +140,7 @@ public static partial class Scenes {
 		w.bNo = Btn ("dialog_no", 1.5f, -1.5f, t);
 		w.yesText = Text ("dialog_yes_text", -1.5f, -1.5f, "", w.bYes.transform);
 		w.noText = Text ("dialog_no_text", 1.5f, -1.5f, "", w.bNo.transform);
+		return w;
 	}
 
 	// ---- "logo": the persistent start-up objects, then the main menu
@@ -297,6 +301,7 @@ public static partial class Scenes {
 		m.matc = Match ();
 		m.EndLevel = EndLevel ();
 		m.chat = Chat ();
+		InfoPlayer (m);
 		Game_Online (m);
 		Game_Plugins (m);
 		Game_Shop (m);
@@ -328,7 +333,7 @@ public static partial class Scenes {
 		go.AddComponent<id_stream> ().id = id;
 		fishka f = go.AddComponent<fishka> ();
 		f.player = player;
-		f.AnimDouble = go.GetComponent<Animator> ();
+		f.AnimDouble = Anim (id + "_double", t);	// the double tap's effect
 		f.arrow = Spr (id + "_arrow", 0, 0, t).gameObject;
 		f.circle = Obj (id + "_circle", 0, 0, t);
 		f.fxcircle = Obj (id + "_fxcircle", 0, 0, t);
@@ -430,7 +435,8 @@ public static partial class Scenes {
 		e.button = Btn ("end_rematch", RematchButton.x, RematchButton.y, t);
 		e.button_text = Text ("end_rematch_text", RematchButton.x, RematchButton.y, "", e.button.transform);
 		GameObject back = Btn ("end_back", EndBackButton.x, EndBackButton.y, t);
-		back.AddComponent<but_return> ().noEscape = true;
+		but_return r = back.AddComponent<but_return> ();
+		r.noEscape = r.showAD = true;
 		Text ("end_back_text", EndBackButton.x, EndBackButton.y, "menu", back.transform);
 		e.back = back;
 		e.but_addFriend = Btn ("end_addfriend", AddFriendButton.x, AddFriendButton.y, t);
@@ -440,6 +446,32 @@ public static partial class Scenes {
 		e.but_facebook.SetActive (false);
 		go.SetActive (false);
 		return e;
+	}
+
+	// the player info popup: a player's picture shows his figures; its buttons are below the table, out of the ball's way
+	public static readonly Vector2 InfoCloseButton = new Vector2 (-6, -4.4f), InfoAddFriendButton = new Vector2 (-3.5f, -4.4f);
+
+	static void InfoPlayer (main m) {
+		GameObject go = Obj ("info_player", 0, 0);
+		go.AddComponent<Animator> ();
+		info_player p = go.AddComponent<info_player> ();
+		GameObject panel = Obj ("info_panel", 0, 0, go.transform);
+		go.AddComponent<popup_clip> ().panel = panel;
+		Transform t = panel.transform;
+		p.player1 = m.userIco1.gameObject; p.player2 = m.userIco2.gameObject;
+		p.player1.AddComponent<BoxCollider2D> (); p.player2.AddComponent<BoxCollider2D> ();
+		p.icoPlayer = Spr ("info_ico", 0, 2.3f, t);
+		p.namePlayer = Text ("info_name", 0, 1.6f, "", t);
+		p.level = Text ("info_level", 0, 1, "", t);
+		p.wins = Text ("info_wins", 0, 0.5f, "", t);
+		p.fwins = Text ("info_fwins", 0, 0, "", t);
+		p.goals = Text ("info_goals", 0, -0.5f, "", t);
+		p.gamecounts = Text ("info_games", 0, -1, "", t);
+		p.button = Btn ("info_close", InfoCloseButton.x, InfoCloseButton.y, t);
+		Text ("info_close_text", InfoCloseButton.x, InfoCloseButton.y, "close", p.button.transform);
+		p.but_addFriend = Btn ("info_addfriend", InfoAddFriendButton.x, InfoAddFriendButton.y, t);
+		p.but_addFriend_text = Text ("info_addfriend_text", InfoAddFriendButton.x, InfoAddFriendButton.y, "", p.but_addFriend.transform);
+		panel.SetActive (false);
 	}
 
 	// the chat panel of online games
@@ -463,4 +495,11 @@ public static partial class Scenes {
 		c.MesT2 = Text ("chat_heard", 4, -4.4f, "", t);
 		return c;
 	}
+}
+
+// Unity's part: the info popup's clips, which slide it in ("player1" / "player2") and aside ("out"); its panel shows while it is in
+public class popup_clip : MonoBehaviour {
+	public GameObject panel;
+	void PopupIn () { panel.SetActive (true); }
+	void PopupOut () { panel.SetActive (false); }
 }

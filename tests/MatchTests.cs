@@ -49,6 +49,18 @@ public class MatchTests : GameTest {
 		Assert.True (speed[1] > speed[0] * 1.2f, speed[0] + " then " + speed[1]);
 	}
 
+	[Fact]
+	public void DoubleTapKicksTheChipTheOtherWayRoundIntoTheBall () {
+		StartMode ("ai");
+		GameObject c = Obj ("player1_0");
+		Vector2 p = c.transform.position;
+		Host.Tap (p);
+		Host.Drag (p, p + new Vector2 (1.4f, 0));	// towards the ball
+		Host.Run (1);
+		Assert.True (c.transform.position.x > p.x + 2);
+		Assert.True (Obj ("ball").transform.position.x > 2);
+	}
+
 	// player 1, on the move, puts the ball before the right goal and shoots it in
 	static void ShootIntoGoal (string chip) {
 		RunUntil (() => mt.player == mt.eplayer.player1 && !mt.kick && !mt.findVel && !mt.mscript.goal, 40);
@@ -116,7 +128,9 @@ public class MatchTests : GameTest {
 		Assert.Equal (1, PlayerPrefs.GetInt ("gameplayes"));
 		Assert.True (PlayerPrefs.GetInt ("total_exp") > 0);
 
+		Assert.DoesNotContain ("[ad] interstitial", Log.ToString ());
 		Tap ("end_back");
+		Assert.Contains ("[ad] interstitial", Log.ToString ());
 		Assert.Equal ("main_menu", Application.loadedLevelName);
 	}
 

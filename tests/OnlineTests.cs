@@ -103,6 +103,16 @@ public class OnlineTests : GameTest {
 		Assert.Contains ("Rival", Host.ScreenTexts ());
 		Assert.Equal ("rival", mt.user2.id);
 
+		// the opponent's picture opens his figures; add-friend saves him once; close hides them
+		Host.Tap (At ("user_ico2"));
+		Assert.Equal ("Rival", Obj ("info_name").GetComponent<TextMesh> ().text);
+		Assert.Equal ("7", Obj ("info_level").GetComponent<TextMesh> ().text);
+		Host.Tap (Scenes.InfoAddFriendButton);
+		Host.Tap (Scenes.InfoAddFriendButton);
+		Assert.Equal ("rival", PlayerPrefs.GetString ("friendsList"));
+		Host.Tap (Scenes.InfoCloseButton);
+		Assert.Null (Obj ("info_panel"));
+
 		// our kick reaches the rival; the rival's kick moves our mirror chip
 		Vector2 p = GameObject.Find ("player1_0").transform.position;
 		Host.Drag (p, p + new Vector2 (0, 1.5f));

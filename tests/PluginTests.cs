@@ -90,7 +90,9 @@ public class PluginTests : GameTest {
 		Assert.Equal ("Ann\nLee", card.NamePlayer.text);
 		Assert.Equal (500, mt.money);
 		Assert.Equal ("", PlayerPrefs.GetString ("ivite_friends"));
+		Assert.Null (Obj ("dialog_no"));	// the bonus comes in the "ok" dialog: one button, and it closes it
 		Tap ("dialog_yes");
+		Assert.Null (Find<win> ());
 
 		Host.Run (0.5f);
 		Host.Tap (card.button.transform.position);
