@@ -30,9 +30,9 @@ public class MatchTests : GameTest {
 		Assert.True (done ());
 	}
 
-	static void Kick (GameObject chip, Vector2 back) {
+	static void Kick (GameObject chip, Vector2 back, float hold = 0) {
 		Vector2 p = chip.transform.position;
-		Host.Drag (p, p + back);
+		Host.Drag (p, p + back, hold);
 	}
 
 	[Fact]
@@ -41,8 +41,7 @@ public class MatchTests : GameTest {
 		for (int i = 0; i < 2; i++) {
 			StartMode ("twoplayers");
 			GameObject c = Obj (mt.player + "_0");	// the side on the move
-			Vector2 p = c.transform.position;
-			Host.Drag (p, p + new Vector2 (0, 2.2f), i * 3.5f);
+			Kick (c, new Vector2 (0, 2.2f), i * 3.5f);
 			Host.Step ();
 			speed[i] = c.GetComponent<Rigidbody2D> ().velocity.magnitude;
 		}
@@ -55,7 +54,7 @@ public class MatchTests : GameTest {
 		GameObject c = Obj ("player1_0");
 		Vector2 p = c.transform.position;
 		Host.Tap (p);
-		Host.Drag (p, p + new Vector2 (1.4f, 0));	// towards the ball
+		Kick (c, new Vector2 (1.4f, 0));	// towards the ball
 		Host.Run (1);
 		Assert.True (c.transform.position.x > p.x + 2);
 		Assert.True (Obj ("ball").transform.position.x > 2);

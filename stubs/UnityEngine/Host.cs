@@ -101,9 +101,9 @@ namespace UnityEngine {
 		}
 		static void ForEach(string message) { foreach (var b in behaviours.ToArray()) if (b.live && b.started && !b.destroyed) Call(b, message); }
 
-		public static void Run(float seconds) {
+		public static void Run(float seconds, Action step = null) {
 			double end = now + seconds - 1e-6;
-			while (now < end && !QuitRequested) Step();
+			while (now < end && !QuitRequested) (step ?? Step)();
 		}
 
 		public static void Mouse(Vector2 world, bool held) {
@@ -118,7 +118,7 @@ namespace UnityEngine {
 			step = step ?? Step;
 			Mouse(from, true); step();
 			for (int i = 1; i <= 24; i++) { Mouse(Vector2.Lerp(from, to, i / 24f), true); step(); }
-			for (double end = now + hold - 1e-6; now < end && !QuitRequested;) step();
+			Run(hold, step);
 			Mouse(to, false); step();
 		}
 		public static void PressKey(KeyCode key) => Input.nextKeys.Add(key);

@@ -150,11 +150,12 @@ public class GameServer {
 			SFSArray a = new SFSArray ();
 			ISFSArray names = p.GetSFSArray ("names");
 			for (int i = 0; i < names.Size (); i++) {
-				if (!known.TryGetValue (names.GetUtfString (i), out int id)) continue;
+				string name = names.GetUtfString (i);
+				if (!known.TryGetValue (name, out int id)) continue;
 				SFSArray e = new SFSArray ();
-				e.AddUtfString (names.GetUtfString (i));
+				e.AddUtfString (name);
 				e.AddInt (id);
-				e.AddBool (Online (names.GetUtfString (i)) != null);
+				e.AddBool (Online (name) != null);
 				a.AddSFSArray (e);
 			}
 			res.PutSFSArray ("users", a);
