@@ -104,7 +104,7 @@ public class valratia : MonoBehaviour
                 int i = 0;
                 while (xmlReader.Read())
                 {
-                    if (xmlReader.Name == "game")
+                    if (xmlReader.Name == "game" && xmlReader.NodeType == XmlNodeType.Element)
                     {
                         string id = xmlReader.GetAttribute("id");
                         string name = xmlReader.GetAttribute("name");
@@ -379,7 +379,6 @@ public class valratia : MonoBehaviour
             if (scro != Screen.orientation)
             {
                 scro = Screen.orientation;
-                scro = ScreenOrientation.LandscapeLeft;
                 if (scro == ScreenOrientation.Portrait || scro == ScreenOrientation.PortraitUpsideDown)
                 { Port.SetActive(true); Lands.SetActive(false);
                     float cw = Camera.main.orthographicSize / 5.28f;
@@ -435,12 +434,15 @@ public class valratia : MonoBehaviour
         {
             swit = true;
             int count = 0;
-            for (int ch = 1; ch < advgame.Length + 1; ch++)
+            foreach (Transform ch in gameObject.transform)
             {
-                DestroyObject(GameObject.Find(ch.ToString() + "_adv"));
-                DestroyObject(GameObject.Find(ch.ToString() + "_ban"));
+                if (countOccurences("_adv", ch.name) > 0 || countOccurences("_ban", ch.name) > 0)
+                {
+                    DestroyObject(ch.gameObject);
+                }
             }
             int banid = 0;
+            int circle = 0;
             while (banid == 0)
             {
                 int a = UnityEngine.Random.Range(0, advgame.Length);
@@ -483,10 +485,15 @@ public class valratia : MonoBehaviour
                 {
                     banid = 0;
                 }
+                circle++;
+                if (circle > 1000)
+                {
+                    break;
+                }
             }
             ga.analytics.TrackEvent("Game - " + this_game.ToString(), "show baner", "id - " + banid.ToString(), 1);
             int[] games = new int[3];
-            int circle = 0;
+            circle = 0;
             while (count < 3)
             {
                 int a = UnityEngine.Random.Range(0, advgame.Length);
@@ -703,6 +710,7 @@ public class valratia : MonoBehaviour
                         if (advgame[i].id == id)
                         {
                             id = i;
+                            break;
                         }
                     }
                     string app = "market://details?id=" + advgame[id].url;
@@ -728,6 +736,7 @@ public class valratia : MonoBehaviour
                         if (advgame[i].id == id)
                         {
                             id = i;
+                            break;
                         }
                     }
                     string app = "market://details?id=" + advgame[id].url;

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using ChartboostSDK;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,21 @@ public class PluginTests : GameTest {
 		Assert.False (Host.QuitRequested);
 		Host.Tap (At ("obv_play"));
 		Assert.True (Host.QuitRequested);
+	}
+
+	[Fact]
+	public void PromoPanelFillsWithoutABannerAndFollowsTheScreenOrientation () {
+		Load ("main_menu");
+		valratia v = Find<valratia> ();
+		v.advgame = new valratia.advgames[3];	// as the config gives it: new games, none with the banner flag
+		for (int i = 0; i < 3; i++) { v.advgame[i].id = i + 1; v.advgame[i].cat = "new"; v.advgame[i].ganre = "all"; v.advgame[i].show = true; }
+		Assert.True (Task.Run (() => Host.Run (0.1f)).Wait (5000), "the panel hangs");
+		Assert.NotNull (Obj ("1_adv"));
+		Screen.orientation = ScreenOrientation.Portrait;
+		try {
+			Host.Run (0.1f);
+			Assert.True (v.Port.activeSelf && !v.Lands.activeSelf);
+		} finally { Screen.orientation = ScreenOrientation.LandscapeLeft; }
 	}
 
 	[Fact]
