@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -159,6 +160,17 @@ public class MatchTests : GameTest {
 			Kick (Obj (side + "_0"), new Vector2 (1.5f * dir, 0));
 			Assert.Equal (turn + 1, mt.countkick);
 			RunUntil (() => mt.player != side);
+		}
+	}
+
+	[Fact]
+	public void ChipsTakeTheirFormationOnACommaDecimalDevice () {
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+		try { StartMode ("ai"); } finally { CultureInfo.CurrentCulture = was; }
+		for (int i = 0; i < 4; i++) {
+			Assert.InRange (At ("player1_" + i).x, -8f, 0f);
+			Assert.InRange (At ("player2_" + i).x, 0f, 8f);
 		}
 	}
 }

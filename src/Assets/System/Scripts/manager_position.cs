@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 
 public class manager_position : MonoBehaviour {
@@ -62,7 +63,7 @@ public class manager_position : MonoBehaviour {
 				if(id == tag)
 				{
 					int p = int.Parse(reader.GetAttribute("pos"));
-					Vector2	vp = new Vector2(float.Parse(reader.GetAttribute("x")),float.Parse(reader.GetAttribute("y")));
+					Vector2	vp = new Vector2(float.Parse(reader.GetAttribute("x"),CultureInfo.InvariantCulture),float.Parse(reader.GetAttribute("y"),CultureInfo.InvariantCulture));
 					pos[p] = vp;
 				}
 			}
