@@ -173,4 +173,20 @@ public class MatchTests : GameTest {
 			Assert.InRange (At ("player2_" + i).x, 0f, 8f);
 		}
 	}
+
+	[Fact]
+	public void AiSeesTheBankShotOffTheBorderIntoTheBall () {
+		StartMode ("ai");
+		for (int i = 0; i < 4; i++) {
+			Obj ("player1_" + i).transform.position = new Vector3 (-1f - 1.5f * i, 3f);
+			Obj ("player2_" + i).transform.position = new Vector3 (7.3f - 0.6f * i, 3.2f);
+		}
+		Obj ("player2_0").transform.position = new Vector3 (6f, -1.5f);
+		Obj ("ball").transform.position = new Vector3 (-4.5f, -1.8f);
+		Host.Step ();
+		mt.mscript.Turn ();	// the move passes to the AI
+		Host.Step ();
+		// player2_0 off the bottom border into the ball, the ball into the left goal
+		Assert.Contains (Find<AI> ().kicks, k => k.obj.name == "player2_0" && k.level == 8);
+	}
 }

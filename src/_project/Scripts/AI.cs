@@ -140,7 +140,7 @@ public class AI : MonoBehaviour
 							Vector3 point = new Vector3(hit.point.x,hit.point.y);
 							Vector2 normal = hit.normal;
 							Vector3 normal3 = new Vector3(-normal.y,normal.x).normalized;
-							Vector3 ref2= Vector3.Reflect(hit.transform.position-point, normal3).normalized;
+							Vector3 ref2= Vector3.Reflect(go.transform.position-point, normal3).normalized;
 							hit.collider.gameObject.collider2D.enabled=false;
 							RaycastHit2D hit11 = Physics2D.CircleCast(point, radiusball, ref2, 100,layer);
 							hit.collider.gameObject.collider2D.enabled=true;
