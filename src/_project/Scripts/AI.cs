@@ -262,7 +262,7 @@ public class AI : MonoBehaviour
 																hit1.point,
 																hit2.point,
 																hit2.transform.position,
-																hit2.point});
+																hit12.point});
 										break;
 												}
 												
@@ -368,6 +368,7 @@ public class AI : MonoBehaviour
 		kick=false;
 		addkic=false;
 		time=Time.time+2;
+		foreach(ekick k in kicks) if(k.line!=null) Destroy(k.line);
 		kicks.Clear();
 		}
 }
