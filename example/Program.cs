@@ -64,7 +64,7 @@ public static class Program {
 			case "quit": Application.Quit (); break;
 			default: if (!Scenes.PluginCommand (a)) Console.WriteLine ("commands: tap X Y | drag X1 Y1 X2 Y2 [HOLD] | key escape | wait SECONDS | show | type TEXT | quit | invite NAME | accept NAME | dialog yes|no | plus | video REWARD | facebook ID NAME | fbpick ID"); break;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentOutOfRangeException || e is FormatException) {
 			Console.WriteLine ("bad command: " + line);
 		}
 		return waitUntil;

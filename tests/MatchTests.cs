@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -188,5 +189,16 @@ public class MatchTests : GameTest {
 		Host.Step ();
 		// player2_0 off the bottom border into the ball, the ball into the left goal
 		Assert.Contains (Find<AI> ().kicks, k => k.obj.name == "player2_0" && k.level == 8);
+	}
+
+	[Fact]
+	public void TypeWithNoTextIsABadCommand () {
+		TextReader input = Console.In; TextWriter output = Console.Out;
+		StringWriter o = new StringWriter ();
+		Console.SetIn (new StringReader ("wait 1\ntap -2.5 -3\nwait 0.5\ntap 5 -3.5\nwait 0.5\ntype\n"));
+		Console.SetOut (o);
+		try { typeof (Scenes).Assembly.EntryPoint.Invoke (null, new object[] { new string[0] }); } finally { Console.SetIn (input); Console.SetOut (output); }
+		Assert.Contains ("[scene] find_friends", o.ToString ());
+		Assert.Contains ("bad command: type", o.ToString ());
 	}
 }
