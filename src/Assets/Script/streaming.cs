@@ -168,6 +168,7 @@ public class streaming : MonoBehaviour
 			}
 				
 			if (mt.mode == gameModes.emodes.blitz || mt.mode == gameModes.emodes.champ){				
+				ResetGameState();
 				mt.mscript.EndLevel.UserLeft();
 				if (mt.mscript.lobb.gameObject.activeSelf){
 					mt.mscript.lobb.SetUser();
@@ -195,7 +196,6 @@ public class streaming : MonoBehaviour
 				}
 				fox.LeaveRoom();				
 				Stopet();
-				ResetGameState();
 				mt.mode = gameModes.emodes.ai;
 				mt.mscript.GetComponent<AI>().enabled = true;
 				timeOutCount = 0;
