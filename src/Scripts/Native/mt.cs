@@ -206,6 +206,7 @@ public static void Add_exp(int exp)
 	{
 		level_exp +=1;
 		current_exp = current_exp - max_level_exp;
+		max_level_exp = (level_exp*50)+50;
 	}
 	user1.level = level_exp;
 	PlayerPrefs.SetInt("total_exp",total_exp);
