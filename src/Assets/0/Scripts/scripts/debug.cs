@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class debug_sys : MonoBehaviour {
+public class debug : MonoBehaviour {
 
 	public TextMesh deb;
 	public bool isDebug;
