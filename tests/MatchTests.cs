@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -160,5 +162,43 @@ public class MatchTests : GameTest {
 			Assert.Equal (turn + 1, mt.countkick);
 			RunUntil (() => mt.player != side);
 		}
+	}
+
+	[Fact]
+	public void ChipsTakeTheirFormationOnACommaDecimalDevice () {
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+		try { StartMode ("ai"); } finally { CultureInfo.CurrentCulture = was; }
+		for (int i = 0; i < 4; i++) {
+			Assert.InRange (At ("player1_" + i).x, -8f, 0f);
+			Assert.InRange (At ("player2_" + i).x, 0f, 8f);
+		}
+	}
+
+	[Fact]
+	public void AiSeesTheBankShotOffTheBorderIntoTheBall () {
+		StartMode ("ai");
+		for (int i = 0; i < 4; i++) {
+			Obj ("player1_" + i).transform.position = new Vector3 (-1f - 1.5f * i, 3f);
+			Obj ("player2_" + i).transform.position = new Vector3 (7.3f - 0.6f * i, 3.2f);
+		}
+		Obj ("player2_0").transform.position = new Vector3 (6f, -1.5f);
+		Obj ("ball").transform.position = new Vector3 (-4.5f, -1.8f);
+		Host.Step ();
+		mt.mscript.Turn ();	// the move passes to the AI
+		Host.Step ();
+		// player2_0 off the bottom border into the ball, the ball into the left goal
+		Assert.Contains (Find<AI> ().kicks, k => k.obj.name == "player2_0" && k.level == 8);
+	}
+
+	[Fact]
+	public void TypeWithNoTextIsABadCommand () {
+		TextReader input = Console.In; TextWriter output = Console.Out;
+		StringWriter o = new StringWriter ();
+		Console.SetIn (new StringReader ("wait 1\ntap -2.5 -3\nwait 0.5\ntap 5 -3.5\nwait 0.5\ntype\n"));
+		Console.SetOut (o);
+		try { typeof (Scenes).Assembly.EntryPoint.Invoke (null, new object[] { new string[0] }); } finally { Console.SetIn (input); Console.SetOut (output); }
+		Assert.Contains ("[scene] find_friends", o.ToString ());
+		Assert.Contains ("bad command: type", o.ToString ());
 	}
 }

@@ -140,7 +140,7 @@ public class AI : MonoBehaviour
 							Vector3 point = new Vector3(hit.point.x,hit.point.y);
 							Vector2 normal = hit.normal;
 							Vector3 normal3 = new Vector3(-normal.y,normal.x).normalized;
-							Vector3 ref2= Vector3.Reflect(hit.transform.position-point, normal3).normalized;
+							Vector3 ref2= Vector3.Reflect(go.transform.position-point, normal3).normalized;
 							hit.collider.gameObject.collider2D.enabled=false;
 							RaycastHit2D hit11 = Physics2D.CircleCast(point, radiusball, ref2, 100,layer);
 							hit.collider.gameObject.collider2D.enabled=true;
@@ -262,7 +262,7 @@ public class AI : MonoBehaviour
 																hit1.point,
 																hit2.point,
 																hit2.transform.position,
-																hit2.point});
+																hit12.point});
 										break;
 												}
 												
@@ -368,6 +368,7 @@ public class AI : MonoBehaviour
 		kick=false;
 		addkic=false;
 		time=Time.time+2;
+		foreach(ekick k in kicks) if(k.line!=null) Destroy(k.line);
 		kicks.Clear();
 		}
 }
