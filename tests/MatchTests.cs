@@ -14,6 +14,13 @@ public class MatchTests : GameTest {
 		Tap ("back");
 		Assert.Equal ("main_menu", Application.loadedLevelName);
 		Assert.Empty (mt.sreturn);
+
+		// one recorded scene that is not the menu: back goes to it
+		Load ("patterns_construct");
+		Tap ("cardconstruct_1");
+		Assert.Equal (new[] { "patterns_construct" }, mt.sreturn);
+		Tap ("back");
+		Assert.Equal ("patterns_construct", Application.loadedLevelName);
 	}
 
 	static void StartMode (string mode) {

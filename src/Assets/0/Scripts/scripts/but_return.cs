@@ -97,9 +97,7 @@ public class but_return : MonoBehaviour {
 				string ss = mt.sreturn[mt.sreturn.Count-1]; // получаем последний индекс для перехода
 				mt.sreturn.RemoveAt( mt.sreturn.Count-1); // удаляем из истории запись перехода
 				Application.LoadLevel (ss); // переходим на нужное окно
-			}
-			
-			if(mt.sreturn.Count == 0){ // если ущли глубоко в историю и не нашли не одного переходим в главное меню
+			} else if(mt.sreturn.Count == 0){ // если ущли глубоко в историю и не нашли не одного переходим в главное меню
 				Application.LoadLevel ("main_menu");
 			}
 		}
