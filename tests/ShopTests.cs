@@ -107,6 +107,11 @@ public class ShopTests : GameTest {
 		Assert.Null (Obj ("field_1_button"));
 		Tap ("fields");
 		Assert.Null (Obj ("premium0_button"));
+		GameObject card = Obj ("field_2");
+		card.AddComponent<BoxCollider2D> ();	// the card itself takes the tap (the scene gives it no collider)
+		Host.Tap (card.transform.position);
+		Host.Run (0.5f);
+		Assert.Equal (0, card.transform.position.x, 1);	// scrolled to the middle
 		Tap ("field_1_button");
 		Assert.Equal (700, mt.money);
 		Load ("game");

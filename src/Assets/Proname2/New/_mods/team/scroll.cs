@@ -269,6 +269,7 @@ public class scroll : MonoBehaviour {
 				int num = 0;
 				foreach(GameObject _g in gbs){
 					if (hit.collider.gameObject == _g) {
+						isLerp = true;
 						start = new Vector2(-num * width, 0f);
 						end = new Vector2(x, 0f);
 						tLerp = Time.time + 0.2f;
