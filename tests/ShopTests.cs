@@ -34,6 +34,9 @@ public class ShopTests : GameTest {
 	[Fact]
 	public void DeletingAConstructedSkinAsksFirst () {
 		PlayerPrefs.SetInt ("cardconstruct_2empty", 1);
+		PlayerPrefs.SetInt ("cardconstruct_1empty", 1);	// the selected card, worn
+		PlayerPrefs.SetString ("selectconscruct", "cardconstruct_1");
+		PlayerPrefs.SetString ("type_skin", "flags");
 		Load ("patterns_construct");
 		Tap ("cardconstruct_2_clear");
 		Assert.Contains ("Delete this skin?", Host.ScreenTexts ());
@@ -46,6 +49,8 @@ public class ShopTests : GameTest {
 		Tap ("dialog_yes", 1.5f);
 		Assert.Equal (0, PlayerPrefs.GetInt ("cardconstruct_2empty"));
 		Assert.Null (Obj ("cardconstruct_2_clear"));
+		Assert.Equal ("cardconstruct_1", PlayerPrefs.GetString ("selectconscruct"));
+		Assert.Equal ("flags", PlayerPrefs.GetString ("type_skin"));
 	}
 
 	[Fact]

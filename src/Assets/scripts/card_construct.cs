@@ -226,6 +226,10 @@ public class card_construct : MonoBehaviour
             gselect.SetActive(false);
 
             //ставим по умолчанию
+            if (PlayerPrefs.GetString("selectconscruct") != id)
+            {
+                return;
+            }
             PlayerPrefs.SetString("type_skin", manager_skin.etype.easy.ToString());
             PlayerPrefs.SetInt("num_skin", 0);
             PlayerPrefs.SetInt("num_base", 0);
