@@ -67,7 +67,7 @@ public class card_construct : MonoBehaviour
         {
             this.gselect.SetActive(true);
 
-            this.button_text.text = "Selected";
+            this.button_text.text = loc.get("selected");
         }
     }
 	
