@@ -35,7 +35,7 @@ public class prepare : MonoBehaviour {
 		
 		yield return www;
 		
-		if (www.isDone)
+		if (www.isDone && www.error == null)
 		{
 			sp.sprite = mt.CreateSpriteFromTexture(www.texture);
 		}
@@ -47,7 +47,7 @@ public class prepare : MonoBehaviour {
 		
 		yield return www;
 		
-		if (www.isDone)
+		if (www.isDone && www.error == null)
 		{
 			mt.user1.ico = mt.CreateSpriteFromTexture(www.texture);
 		}
@@ -58,7 +58,7 @@ public class prepare : MonoBehaviour {
 		
 		yield return www;
 		
-		if (www.isDone)
+		if (www.isDone && www.error == null)
 		{
 			mt.user2.ico = mt.CreateSpriteFromTexture(www.texture);
 		}
