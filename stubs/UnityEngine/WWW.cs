@@ -5,7 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	public sealed class WWW {
+	public sealed class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		volatile bool done;
 		byte[] data = new byte[0];
@@ -38,6 +38,7 @@ namespace UnityEngine {
 			done = true;
 		}
 		public bool isDone => done;
+		public void Dispose() { data = new byte[0]; tex = null; }
 		public string error => done ? err : null;
 		public byte[] bytes => done ? data : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : "";

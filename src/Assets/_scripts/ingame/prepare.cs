@@ -39,6 +39,7 @@ public class prepare : MonoBehaviour {
 		{
 			sp.sprite = mt.CreateSpriteFromTexture(www.texture);
 		}
+		www.Dispose();
 	}
 
 
@@ -51,6 +52,7 @@ public class prepare : MonoBehaviour {
 		{
 			mt.user1.ico = mt.CreateSpriteFromTexture(www.texture);
 		}
+		www.Dispose();
 	}
 
 	public static IEnumerator	LoadSpriteUrlUser2(string url) {
@@ -62,5 +64,6 @@ public class prepare : MonoBehaviour {
 		{
 			mt.user2.ico = mt.CreateSpriteFromTexture(www.texture);
 		}
+		www.Dispose();
 	}
 }

@@ -188,6 +188,7 @@ public class friend_card : MonoBehaviour {
 				print(www.error);
 			}
 		}
+		www.Dispose();
 	}
 
 	Texture2D QuadTexture(Texture2D input)
