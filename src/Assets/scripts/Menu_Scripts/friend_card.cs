@@ -316,8 +316,8 @@ public class friend_card : MonoBehaviour {
 				}
 				if (hit.collider.gameObject == clean&&isLocal) {
 					string fstring = PlayerPrefs.GetString ("friendsList");
-					fstring = fstring.Replace ("," + id, string.Empty);
-					fstring = fstring.Replace (id, string.Empty);
+					fstring = ("," + fstring + ",").Replace ("," + id + ",", ",");
+					fstring = fstring.Trim (',');
 					PlayerPrefs.SetString ("friendsList", fstring);
 					PlayerPrefs.DeleteKey ("friendphoto-" + id);
 					isAdded = false;
