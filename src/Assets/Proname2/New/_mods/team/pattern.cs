@@ -106,7 +106,7 @@ public class pattern : MonoBehaviour {
 						if(sound != null)
 							AudioSource.PlayClipAtPoint(sound, Vector3.zero, 0.3f);
 					}
-					if(isSelected && isBuy && isUpgrade && num_upgrade < 2 && mt.money < coins){
+					else if(isSelected && isBuy && isUpgrade && num_upgrade < 2 && mt.money < coins){
 						aButton.SetTrigger("error");
 						Invoke("openInApp",0.3f);
 					}
