@@ -68,6 +68,7 @@ public class findfriendfromserver : MonoBehaviour {
  noresult.SetActive(false);
  reff.SetTrigger("on");
  offset=0;
+ mt.fox.OnFindUsers-=OnFind;
  mt.fox.OnFindUsers+=OnFind;
  fox.FindFriendsLike(find,0);
  get=true;
@@ -75,6 +76,9 @@ public class findfriendfromserver : MonoBehaviour {
  }else{
  but.GetComponent<SpriteRenderer>().color=new Color32(255,255,255,150);
  }
+ }
+ void OnDestroy(){
+ mt.fox.OnFindUsers-=OnFind;
  }
  void Update () {
   if (Input.GetMouseButtonDown(0) && !mt.cliclLock){    
