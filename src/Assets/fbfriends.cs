@@ -79,6 +79,7 @@ public class fbfriends : MonoBehaviour {
  }
  void OnDestroy(){
  sc.OnEnable();
+ SA_Singleton<SPFacebook>.instance.OnFriendsDataRequestCompleteAction-=OnFriendsDataLoaded;
  if (mt.fox!=null){
  mt.fox.OnGetUsersOnline-=SetOnline;
  }
