@@ -10,6 +10,14 @@ public bool supported=false;
  Everyplay.UploadDidProgress+=progressvideo;
  Everyplay.UploadDidComplete+=vidocomplet;
  }
+ void OnDestroy(){
+ Everyplay.ReadyForRecording-=Ready;
+ Everyplay.RecordingStarted-=Started;
+ Everyplay.RecordingStopped-=Stoped;
+ Everyplay.UploadDidStart-=upload;
+ Everyplay.UploadDidProgress-=progressvideo;
+ Everyplay.UploadDidComplete-=vidocomplet;
+ }
  void vidocomplet(int videoid){
  AndroidMessage.Create("EveryPlay","Передача видео завершена - "+videoid);
  }
