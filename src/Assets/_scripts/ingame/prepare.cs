@@ -15,7 +15,7 @@ public class prepare : MonoBehaviour {
 		
 	}
 
-	public void LoadImage(string url, Sprite sp)
+	public void LoadImage(string url, SpriteRenderer sp)
 	{
 		StartCoroutine(LoadSpriteUrl(url, sp));
 	}
@@ -30,15 +30,16 @@ public class prepare : MonoBehaviour {
 		StartCoroutine(LoadSpriteUrlUser2(url));
 	}
 
-	public static IEnumerator	LoadSpriteUrl(string url, Sprite sp) {
+	public static IEnumerator	LoadSpriteUrl(string url, SpriteRenderer sp) {
 		WWW www= new WWW(url);
 		
 		yield return www;
 		
-		if (www.isDone)
+		if (www.isDone && www.error == null)
 		{
-			sp = mt.CreateSpriteFromTexture(www.texture);
+			sp.sprite = mt.CreateSpriteFromTexture(www.texture);
 		}
+		www.Dispose();
 	}
 
 
@@ -47,10 +48,11 @@ public class prepare : MonoBehaviour {
 		
 		yield return www;
 		
-		if (www.isDone)
+		if (www.isDone && www.error == null)
 		{
 			mt.user1.ico = mt.CreateSpriteFromTexture(www.texture);
 		}
+		www.Dispose();
 	}
 
 	public static IEnumerator	LoadSpriteUrlUser2(string url) {
@@ -58,9 +60,10 @@ public class prepare : MonoBehaviour {
 		
 		yield return www;
 		
-		if (www.isDone)
+		if (www.isDone && www.error == null)
 		{
 			mt.user2.ico = mt.CreateSpriteFromTexture(www.texture);
 		}
+		www.Dispose();
 	}
 }
