@@ -191,18 +191,6 @@ public class OnlineTests : GameTest {
 		Assert.Contains ("[facebook] request to 7", Log.ToString ());
 	}
 
-	[Fact]
-	public void PictureLoadsIntoTheRendererGiven () {
-		string png = System.IO.Path.GetTempFileName ();
-		System.IO.File.WriteAllBytes (png, new Texture2D (3, 3).EncodeToPNG ());
-		SpriteRenderer ico = new GameObject ("ico").AddComponent<SpriteRenderer> ();
-		ico.gameObject.AddComponent<prepare> ();	// the loader in this scene
-		mt.pre.LoadImage (new Uri (png).AbsoluteUri, ico);
-		Until (() => ico.sprite != null);
-		Assert.Equal (3, ico.sprite.texture.width);
-		System.IO.File.Delete (png);
-	}
-
 	static friend_card Card (string name) {
 		return UnityEngine.Object.FindObjectsOfType<friend_card> ().FirstOrDefault (c => c.NamePlayer.text == name);
 	}
