@@ -156,6 +156,10 @@ public class OnlineTests : GameTest {
 		Until (() => Card ("RIVAL") != null && Card ("RIVAL").online);
 		Assert.False (Card ("GHOST").online);
 		Assert.Equal (loc.get ("offline"), Card ("GHOST").t_status.text);
+		Host.Tap (Card ("RIVAL").clean.transform.position);	// deletes that friend alone
+		Run (0.5f);
+		Assert.Equal ("ghost", PlayerPrefs.GetString ("friendsList"));
+		Assert.NotNull (Card ("GHOST"));
 
 		Host.Tap (Scenes.FindFriendsButton);
 		Until (() => Application.loadedLevelName == "find_friends");

@@ -16,6 +16,7 @@ public class friend_card : MonoBehaviour {
 	Sprite def;
 	int a;
 	float timeTap;
+	static int cleanFrame = -1;	// the frame whose tap deleted a card: the card that slides into its place does not take that tap too
 	public string urlToPhoto;
 	public VkApi vk;
 	public bool invite;
@@ -314,7 +315,8 @@ public class friend_card : MonoBehaviour {
 						}
 					}
 				}
-				if (hit.collider.gameObject == clean&&isLocal) {
+				if (hit.collider.gameObject == clean&&isLocal&&cleanFrame!=Time.frameCount) {
+					cleanFrame = Time.frameCount;
 					string fstring = PlayerPrefs.GetString ("friendsList");
 					fstring = ("," + fstring + ",").Replace ("," + id + ",", ",");
 					fstring = fstring.Trim (',');
