@@ -1,5 +1,5 @@
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using ChartboostSDK;
 using UnityEngine;
 using Xunit;
@@ -82,7 +82,9 @@ public class PluginTests : GameTest {
 		valratia v = Find<valratia> ();
 		v.advgame = new valratia.advgames[3];	// as the config gives it: new games, none with the banner flag
 		for (int i = 0; i < 3; i++) { v.advgame[i].id = i + 1; v.advgame[i].cat = "new"; v.advgame[i].ganre = "all"; v.advgame[i].show = true; }
-		Assert.True (Task.Run (() => Host.Run (0.1f)).Wait (5000), "the panel hangs");
+		Thread frames = new Thread (() => Host.Run (0.1f)) { IsBackground = true };
+		frames.Start ();
+		Assert.True (frames.Join (5000), "the panel hangs");
 		Assert.NotNull (Obj ("1_adv"));
 		Screen.orientation = ScreenOrientation.Portrait;
 		try {
