@@ -99,7 +99,7 @@ public class streaming : MonoBehaviour
 				if (mt.mscript.matc.gameObject.activeSelf){
 					mt.mscript.matc.ResetState();
 					mt.mscript.matc.SetConnState(loc.get("prepare"));
-					mt.mscript.matc.SetConneсеt();
+					mt.mscript.matc.SetConnect();
 					mt.SetUser2("Guest",string.Empty,1,0,0,0,0,0,1,manager_skin.etype.easy.ToString(),"bot");
 					mt.player = mt.eplayer.player1;
 					mt.mscript.SetIco2();
@@ -184,7 +184,7 @@ public class streaming : MonoBehaviour
 				if (mt.mscript.matc.gameObject.activeSelf){
 					mt.mscript.matc.ResetState();
 					mt.mscript.matc.SetConnState(loc.get("prepare"));
-					mt.mscript.matc.SetConneсеt();
+					mt.mscript.matc.SetConnect();
 					mt.SetUser2("Guest",string.Empty,1,0,0,0,0,0,1,manager_skin.etype.easy.ToString(),"bot");
 					mt.player = mt.eplayer.player1;
 					mt.mscript.SetIco2();
@@ -271,7 +271,7 @@ public class streaming : MonoBehaviour
 						if ((mt.mode == gameModes.emodes.champ && mt.mscript.matc.isLoser == false)||(mt.fmode == gameModes.emodes.champ && mt.mscript.matc.isLoser == false)){
 							mt.mscript.matc.ResetState();
 							mt.mscript.matc.SetConnState(loc.get("prepare"));
-							mt.mscript.matc.SetConneсеt();
+							mt.mscript.matc.SetConnect();
 						}
 					}
 					ResetGameState();
@@ -947,7 +947,7 @@ public class streaming : MonoBehaviour
 					if (mt.mscript.matc.gameObject.activeSelf){
 						mt.mscript.matc.ResetState();
 						mt.mscript.matc.SetConnState(loc.get("prepare"));
-						mt.mscript.matc.SetConneсеt();
+						mt.mscript.matc.SetConnect();
 						mt.SetUser2("Guest",string.Empty,1,0,0,0,0,0,1,manager_skin.etype.easy.ToString(),"bot");
 						mt.player = mt.eplayer.player1;
 						mt.mscript.SetIco2();
@@ -1036,7 +1036,7 @@ public class streaming : MonoBehaviour
 								fox.LeaveRoom();
     							mt.mscript.matc.ResetState();
     							mt.mscript.matc.SetConnState(loc.get("prepare"));
-    							mt.mscript.matc.SetConneсеt();
+    							mt.mscript.matc.SetConnect();
     							mt.mode = gameModes.emodes.ai;
     							mt.player = mt.eplayer.player1;
 								mt.mscript.GetComponent<AI>().enabled = true;

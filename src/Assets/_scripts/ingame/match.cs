@@ -241,7 +241,7 @@ public class match : MonoBehaviour {
 		}
 	}
 
-	public void SetConneсеt()
+	public void SetConnect()
 	{
 		switch (game)
 		{
