@@ -28,7 +28,7 @@ public static partial class Scenes {
 		gstat_manager g = GameObject.Find ("gstat_manager").GetComponent<gstat_manager> ();
 		g.gas = g.gameObject.AddComponent<CGoogleAnalytics> ();
 		Object.DontDestroyOnLoad (Obj ("vk", 0, 0).AddComponent<VkApi> ().gameObject);
-		buttonglpus p = Obj ("gplus", 0, 0).AddComponent<buttonglpus> ();
+		buttongplus p = Obj ("gplus", 0, 0).AddComponent<buttongplus> ();
 		Object.DontDestroyOnLoad (p.gameObject);
 		p.PlusUrl = "https://play.google.com/store/apps/details?id=com.sylazo.minihockey";
 		p.pos = new Vector2 (60, 60);

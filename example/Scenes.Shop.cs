@@ -21,7 +21,7 @@ public static partial class Scenes {
 			go.AddComponent<BoxCollider2D> ().size = new Vector2 (1.2f, 1.2f);
 			go.AddComponent<id_zap> ();
 			GameObject one = Spr ("1", 0, 0, go.transform).gameObject;
-			one.AddComponent<pseuodo3D> ().enabled = false;
+			one.AddComponent<pseudo3D> ().enabled = false;
 			one.AddComponent<posrot> ().enabled = false;
 			Spr ("back", 0, 0, go.transform);
 		});
@@ -179,7 +179,7 @@ public static partial class Scenes {
 		for (int i = 0; i < types.Length; i++) {
 			tabs[i] = Btn (EditorTabs[i] + "_tab", 2.5f * i - 6.25f, -1.2f);
 			tabs[i].AddComponent<TextMesh> ().text = EditorTabs[i];
-			bdsekect s = tabs[i].AddComponent<bdsekect> ();
+			bdselect s = tabs[i].AddComponent<bdselect> ();
 			s.type = types[i]; s.spref = skinItem; s.msd = msd; s.baseSp = Blank ();
 			s.width = 2; s.offsetY = 2.2f; s.left = left; s.right = right;
 			s.tapZone = new Rect (-8.3f, 0.2f, 16.6f, 1.6f);

@@ -357,8 +357,8 @@ public static partial class Scenes {
 		s.psk1 = s.skin1.gameObject.AddComponent<posrot> ();
 		s.skin2 = Spr (id + "_skin2", 0, 0, t);
 		s.psk2 = s.skin2.gameObject.AddComponent<posrot> ();
-		s.zs = s.skin2.gameObject.AddComponent<ZorederSprite> ();
-		s.ps3d = s.skin2.gameObject.AddComponent<pseuodo3D> ();
+		s.zs = s.skin2.gameObject.AddComponent<ZorderSprite> ();
+		s.ps3d = s.skin2.gameObject.AddComponent<pseudo3D> ();
 		s.ps3d.zp = s.zs;
 		go.AddComponent<manager_position> ().tag = "f" + i;
 	}

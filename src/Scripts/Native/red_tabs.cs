@@ -30,13 +30,13 @@ public float t;
 					start = transform.position;
 					end = hit.collider.gameObject.transform.position;
 					t = Time.time + 0.4f;
-					BASE.GetComponent<bdsekect>().SetDisabled();
-					EASY.GetComponent<bdsekect>().SetDisabled();
-					FLAGS.GetComponent<bdsekect>().SetDisabled();
-					PREMIUM.GetComponent<bdsekect>().SetDisabled();
-					PSEUDO.GetComponent<bdsekect>().SetDisabled();
-					D3D.GetComponent<bdsekect>().SetDisabled();
-					hit.collider.GetComponent<bdsekect>().SetEnabled();
+					BASE.GetComponent<bdselect>().SetDisabled();
+					EASY.GetComponent<bdselect>().SetDisabled();
+					FLAGS.GetComponent<bdselect>().SetDisabled();
+					PREMIUM.GetComponent<bdselect>().SetDisabled();
+					PSEUDO.GetComponent<bdselect>().SetDisabled();
+					D3D.GetComponent<bdselect>().SetDisabled();
+					hit.collider.GetComponent<bdselect>().SetEnabled();
 				}
 			}
 		}

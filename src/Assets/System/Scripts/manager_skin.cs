@@ -7,9 +7,9 @@ public class manager_skin : MonoBehaviour {
 	public SpriteRenderer shadow;
 	public SpriteRenderer skin1;
 	public SpriteRenderer skin2;
-	public pseuodo3D ps3d;
+	public pseudo3D ps3d;
 	public bloom blm;
-	public ZorederSprite zs;
+	public ZorderSprite zs;
 	public posrot psk1;
 	public posrot psk2;
 	public MSD msd;

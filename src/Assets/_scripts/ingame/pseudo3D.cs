@@ -1,9 +1,9 @@
 using UnityEngine;
 
 [ExecuteInEditMode]
-public class pseuodo3D : MonoBehaviour {
+public class pseudo3D : MonoBehaviour {
 
-	public ZorederSprite zp;
+	public ZorderSprite zp;
 
 	public float offsetY = 0.016f;
 

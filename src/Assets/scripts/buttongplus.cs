@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class buttonglpus : MonoBehaviour {
+public class buttongplus : MonoBehaviour {
 
 	public string PlusUrl;
 	public Vector2 pos;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class bdsekect : MonoBehaviour {
+public class bdselect : MonoBehaviour {
 
 	public manager_skin.etype type;
 	public GameObject spref;
@@ -157,7 +157,7 @@ public class bdsekect : MonoBehaviour {
 				foreach (Transform _child in _prefab.transform) {
 					if(_child.name=="1"){
 						_child.GetComponent<SpriteRenderer>().sprite = msd.PseudoS2[i];
-						_child.GetComponent<pseuodo3D>().enabled = true;
+						_child.GetComponent<pseudo3D>().enabled = true;
 					}
 				}
 				

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class mouseCoods : MonoBehaviour {
+public class mouseCoords : MonoBehaviour {
 
 	TextMesh coords;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // Z-order of a skin sprite: lower on the table draws on top; offset lifts a layer, OffsetY is the pseudo-3D lift.
 [ExecuteInEditMode]
-public class ZorederSprite : MonoBehaviour {
+public class ZorderSprite : MonoBehaviour {
 
 	public int offset;
 
