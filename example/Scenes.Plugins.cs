@@ -44,7 +44,7 @@ public static partial class Scenes {
 		Button<rateme> ("rateme", RateButton.x, RateButton.y, "rate me").url = Market;
 		Button<open_url> ("more_games", MoreGamesButton.x, MoreGamesButton.y, "more games").url = "http://www.studio.example/android.html";
 		Button<button> ("fb_friends", FbFriendsButton.x, FbFriendsButton.y, "facebook").scene = "fbfriends";
-		Obj ("everyplay", 0, 0).AddComponent<ever> ();
+		Obj ("everyplay", 0, 0).AddComponent<everi> ();
 	}
 
 	// the cross-promotion panel with its camera, parked at 1000,1000 until caltaza shows it

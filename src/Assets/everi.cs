@@ -1,5 +1,5 @@
 using UnityEngine;using System.Collections;
-public class ever : MonoBehaviour {
+public class everi : MonoBehaviour {
 public bool supported=false;
  void Start () {
  Everyplay.Initialize();
