@@ -5,20 +5,20 @@ public bool supported=false;
  Everyplay.Initialize();
  Everyplay.ReadyForRecording+=Ready;
  Everyplay.RecordingStarted+=Started;
- Everyplay.RecordingStopped+=Stoped;
+ Everyplay.RecordingStopped+=Stopped;
  Everyplay.UploadDidStart+=upload;
  Everyplay.UploadDidProgress+=progressvideo;
- Everyplay.UploadDidComplete+=vidocomplet;
+ Everyplay.UploadDidComplete+=videocomplete;
  }
  void OnDestroy(){
  Everyplay.ReadyForRecording-=Ready;
  Everyplay.RecordingStarted-=Started;
- Everyplay.RecordingStopped-=Stoped;
+ Everyplay.RecordingStopped-=Stopped;
  Everyplay.UploadDidStart-=upload;
  Everyplay.UploadDidProgress-=progressvideo;
- Everyplay.UploadDidComplete-=vidocomplet;
+ Everyplay.UploadDidComplete-=videocomplete;
  }
- void vidocomplet(int videoid){
+ void videocomplete(int videoid){
  AndroidMessage.Create("EveryPlay","Передача видео завершена - "+videoid);
  }
  void progressvideo(int videoId,float progress){
@@ -35,7 +35,7 @@ public bool supported=false;
  void Started(){
  AndroidMessage.Create("EveryPlay","Начата Запись");
  }
- void Stoped(){
+ void Stopped(){
  AndroidMessage.Create("EveryPlay","Остановлена Запись");
  }
 void Ready(bool isSupported){

@@ -16,12 +16,12 @@ public class invite_manager : MonoBehaviour {
 		GooglePlayInvitationManager.ActionInvitationReceived += ActionInvitationReceived;
 		GooglePlayInvitationManager.ActionInvitationAccepted += ActionInvitationAccepted;
 
-		GooglePlayRTM.ActionInvitationBoxUIClosed = acu;
+		GooglePlayRTM.ActionInvitationBoxUIClosed = ActionInvitationBoxUIClosed;
 
 		
 	}
 
-	void acu(AndroidActivityResult act){
+	void ActionInvitationBoxUIClosed(AndroidActivityResult act){
 
 		mt.cliclLock = false;
 		if(act.code == AdroidActivityResultCodes.RESULT_FIRST_USER || act.code == AdroidActivityResultCodes.RESULT_OK){
@@ -37,7 +37,7 @@ public class invite_manager : MonoBehaviour {
 
 		GameObject g = Instantiate(Resources.Load("yesno"),Vector3.zero,Quaternion.identity) as GameObject;
 		win w = g.GetComponent<win>();
-		w.OnResult+= Invate;
+		w.OnResult+= Invite;
 		w.SetWin(loc.get("invitation"),"<color=red>"+invitation.Participant.DisplayName+"</color>\n"+loc.get("invitationfull"));
 		inviteID = invitation.Id;
 	}
@@ -53,7 +53,7 @@ public class invite_manager : MonoBehaviour {
 		GooglePlayRTM.instance.AcceptInvitation(invitation.Id);
 	}
 
-	void Invate(win.eresult res){
+	void Invite(win.eresult res){
 		if(res == win.eresult.ok){
 			fox.LeaveRoom();
 			acceptInviteID = inviteID;
