@@ -24,10 +24,10 @@ public class fbfriends : MonoBehaviour {
             if(res.Error == null) {
           
               string[] ifr=PlayerPrefs.GetString("ivite_friends").Split(',');
-              List<string> ivitedFriend=new List<string>();
+              List<string> invitedFriends=new List<string>();
               foreach(string i in ifr){
               if (i!=string.Empty){
-              ivitedFriend.Add(i);
+              invitedFriends.Add(i);
               }
               }
         
@@ -46,12 +46,12 @@ public class fbfriends : MonoBehaviour {
               ids[j]=e.id;
               j++;
               
-              for (int g=0; g<ivitedFriend.Count; g++){
-              if (ivitedFriend[g]==e.id){
+              for (int g=0; g<invitedFriends.Count; g++){
+              if (invitedFriends[g]==e.id){
               win w=(Instantiate(Resources.Load("ok"),Vector3.zero,new Quaternion())as GameObject).GetComponent<win>();
               w.SetWin("Бонус","За приглашение\nвы получаете бонус\n<color=red>500 монет</color>");
               mt.AddMoney(500);
-              ivitedFriend[g]=string.Empty;
+              invitedFriends[g]=string.Empty;
               }
               }
               
@@ -60,13 +60,13 @@ public class fbfriends : MonoBehaviour {
               sc.enabled=true;
               GetOnline(ids);
               
-              string saveIvTiFr=string.Empty;
-              foreach (string i in ivitedFriend){
+              string saveInvitedFriends=string.Empty;
+              foreach (string i in invitedFriends){
               if (i!=string.Empty){
-              saveIvTiFr=saveIvTiFr+i+',';
+              saveInvitedFriends=saveInvitedFriends+i+',';
               }
               }
-              PlayerPrefs.SetString("ivite_friends",saveIvTiFr); 
+              PlayerPrefs.SetString("ivite_friends",saveInvitedFriends); 
               
  
             }else {
@@ -111,10 +111,10 @@ public class fbfriends : MonoBehaviour {
  }
  void OnAppRequestCompleteAction(FBAppRequestResult result){
               string[] ifr=PlayerPrefs.GetString("ivite_friends").Split(',');
-              List<string> ivitedFriend=new List<string>();
+              List<string> invitedFriends=new List<string>();
               foreach(string i in ifr){
               if (i!=string.Empty){
-              ivitedFriend.Add(i);
+              invitedFriends.Add(i);
               }
               }
  if(result.IsSucceeded) {
@@ -129,23 +129,23 @@ public class fbfriends : MonoBehaviour {
             if (add){
             
             bool addiv=true;
-            foreach(string j in ivitedFriend){
+            foreach(string j in invitedFriends){
             if ("fb_id"+i==j){
             addiv=false;
             }
             }
             if (addiv){
-            ivitedFriend.Add("fb_id"+i);
+            invitedFriends.Add("fb_id"+i);
             }
 
             }
             }
             
-            string saveIvTiFr=string.Empty;
-            foreach (string i in ivitedFriend){
-            saveIvTiFr=saveIvTiFr+i+',';
+            string saveInvitedFriends=string.Empty;
+            foreach (string i in invitedFriends){
+            saveInvitedFriends=saveInvitedFriends+i+',';
             }
-            PlayerPrefs.SetString("ivite_friends",saveIvTiFr);
+            PlayerPrefs.SetString("ivite_friends",saveInvitedFriends);
             
             } else {
             
@@ -153,7 +153,7 @@ public class fbfriends : MonoBehaviour {
             }
  SA_Singleton<SPFacebook>.instance.OnAppRequestCompleteAction -= OnAppRequestCompleteAction;
  }
- void friendsInstelled(FBResult res){
+ void friendsInstalled(FBResult res){
             if (res.Error == null) {
             var dict = Json.Deserialize(res.Text) as Dictionary<string, object>;
             List<object> friends = (List<object>)dict["data"];

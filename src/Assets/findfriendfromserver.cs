@@ -40,16 +40,16 @@ public class findfriendfromserver : MonoBehaviour {
    }
    bool addeonline=user.GetBool(0);
    string nm=user.GetUtfString(2);
-   ByteArray  usr=user.GetByteArray(3);
+   ByteArray  photo=user.GetByteArray(3);
    if (mt.user1.id!=id){
    GameObject d=Instantiate(fcard,Vector3.zero,new Quaternion()) as GameObject;
    friend_card dd=d.GetComponent<friend_card>();
    dd.NamePlayer.text=nm.Replace(' ','\n');
    dd.id=id;
    dd.fid=id;
-   Texture2D jus=new Texture2D(1,1);
-   jus.LoadImage(usr.Bytes);
-   dd.UserIco.sprite=dd.CreateSpriteFromTexture(jus);
+   Texture2D tex=new Texture2D(1,1);
+   tex.LoadImage(photo.Bytes);
+   dd.UserIco.sprite=dd.CreateSpriteFromTexture(tex);
    dd.added=true;
    dd.addeonline=addeonline;
    dd.isAdded=isadd;

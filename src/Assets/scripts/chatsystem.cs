@@ -29,23 +29,23 @@ public class chatsystem : MonoBehaviour {
 		if (Input.GetMouseButtonDown (0) && mt.cliclLock == false) { //при нажатии на ЛКМ
 
 			Vector3 p = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			RaycastHit2D[] hit = Physics2D.RaycastAll(p, Vector3.forward);
+			RaycastHit2D[] hits = Physics2D.RaycastAll(p, Vector3.forward);
 
-			foreach(RaycastHit2D hits in hit){
-			if (hits.collider != null) { // если луч попал в данный обьект
+			foreach(RaycastHit2D hit in hits){
+			if (hit.collider != null) { // если луч попал в данный обьект
 
-				if(hits.collider.gameObject == gameObject && isShow == false){
+				if(hit.collider.gameObject == gameObject && isShow == false){
 					chat.SetTrigger("show");
 					isShow = true;
 				}
-				else if(hits.collider.gameObject == gameObject && isShow == true){
+				else if(hit.collider.gameObject == gameObject && isShow == true){
 					isShow = false;
 					chat.SetTrigger("push");
 				}
 
 				if(isShow == true){
 					for (int i = 0; i<mess.Length; i++) {
-						if(hits.collider.gameObject == bchat[i]){
+						if(hit.collider.gameObject == bchat[i]){
 							isShow = false;
 							chat.SetTrigger("push");
 							MesT1.text = loc.get(mess[i]);

@@ -44,7 +44,7 @@ public class connection : MonoBehaviour {
 				Instantiate(inviteManager, Vector3.zero, new Quaternion());
 				Instantiate(billingManager, Vector3.zero, new Quaternion());
 					create = true;
-					StartCoroutine(chekversion());
+					StartCoroutine(checkversion());
 				}
 				} 
 			mt.online = true;
@@ -55,7 +55,7 @@ public class connection : MonoBehaviour {
 		
 	}
 
-	private IEnumerator chekversion(){
+	private IEnumerator checkversion(){
 		WWW www = new WWW("http://updates.example/promotion/version.txt");
 		yield return www;
 		if (www.error == null) {
