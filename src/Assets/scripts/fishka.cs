@@ -321,10 +321,10 @@ public class fishka : MonoBehaviour {
 
 							Vector3 dir2 = new Vector3(dir.x, dir.y);
 
-							Vector3 asd = h.collider.gameObject.transform.position - (dir2 * 1.5f);
+							Vector3 lineEnd = h.collider.gameObject.transform.position - (dir2 * 1.5f);
 
 							line2.SetPosition(0, h.point);
-							line2.SetPosition(1, asd);
+							line2.SetPosition(1, lineEnd);
 
 							break;
 
@@ -343,8 +343,8 @@ public class fishka : MonoBehaviour {
 							float xx = Mathf.Sin(_ang * Mathf.PI / 180) * (0.54f);
 							float yy = Mathf.Cos(_ang * Mathf.PI / 180) * (0.54f);
 
-							Vector3 ddd = new Vector3(xx, yy);
-							Vector3 crosa = new Vector3(h.point.x, h.point.y) - ddd;
+							Vector3 offset = new Vector3(xx, yy);
+							Vector3 crosa = new Vector3(h.point.x, h.point.y) - offset;
 	
 
 
@@ -376,9 +376,9 @@ public class fishka : MonoBehaviour {
 	
 	void ReciveArrow() {
 
-		Vector3 angel = arrow.transform.rotation.eulerAngles;
+		Vector3 angles = arrow.transform.rotation.eulerAngles;
 	
-		streaming.AddActionArrow (id, arrow.transform.localScale, new Vector2(angel.z, 0f));
+		streaming.AddActionArrow (id, arrow.transform.localScale, new Vector2(angles.z, 0f));
 		
 	}
 	

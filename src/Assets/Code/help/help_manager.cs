@@ -154,9 +154,7 @@ public class help_manager : MonoBehaviour {
 	}
 
 	public Quaternion GetToBallRotation(Vector2 pos){
-		Quaternion newpos = Quaternion.identity;
-		newpos = Quaternion.Euler(0,0,mt.Angle2(pos,mt.mscript.ball.transform.position,1)+180);
-		return newpos;
+		return Quaternion.Euler(0,0,mt.Angle2(pos,mt.mscript.ball.transform.position,1)+180);
 
 	}
 

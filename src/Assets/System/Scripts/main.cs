@@ -211,20 +211,20 @@ public class main : MonoBehaviour {
 					for(float j=2f;j>-3.4f;j-=0.2f){
 						Vector2 v = new Vector2(i,j);
 						RaycastHit2D[] hits = Physics2D.CircleCastAll(v, 0.6f, Vector3.forward);
-						bool	free	= false;
+						bool	occupied	= false;
 						foreach(var m in hits){
 							if(m.collider!=null){
 								if(m.collider.tag=="border" || m.collider.tag == "ball" || m.collider.tag=="Player" || m.collider.tag =="vorota1" || m.collider.tag == "vorota2"){
-									free=true;
+									occupied=true;
 								}
 							}
 						}
 						foreach(Vector2 p in Grid){
 							if(p == v){
-								free=true;
+								occupied=true;
 							}
 						}
-						if(!free){
+						if(!occupied){
 							fishka	f = obj.GetComponent<fishka>();
 							if(f.newPos==Vector2.zero){
 							Grid.Add(v);
@@ -242,20 +242,20 @@ public class main : MonoBehaviour {
 					for(float j=2f;j>-3.4f;j-=0.2f){
 						Vector2 v = new Vector2(i,j);
 						RaycastHit2D[] hits = Physics2D.CircleCastAll(v, 0.6f, Vector3.forward);
-						bool	free=false;
+						bool	occupied=false;
 						foreach(var m in hits){
 							if(m.collider!=null){
 								if(m.collider.tag=="border" ||  m.collider.tag == "ball" || m.collider.tag=="Player" || m.collider.tag =="vorota1" || m.collider.tag == "vorota2"){
-									free=true;
+									occupied=true;
 								}
 							}
 						}
 						foreach(Vector2 p in Grid){
 							if(p == v ){
-								free=true;
+								occupied=true;
 							}
 						}
-						if(!free){
+						if(!occupied){
 							fishka	f = obj.GetComponent<fishka>();
 							if(f.newPos==Vector2.zero){
 							Grid.Add(v);
