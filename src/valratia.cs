@@ -669,7 +669,7 @@ public class valratia : MonoBehaviour
                 LoadADV(this_id, adv_game);
             }
         }
-        if (Input.GetMouseButtonDown(0) == true && GameObject.Find("logoback") == null && mt.cliclLock == false) 
+        if (Input.GetMouseButtonDown(0) == true && GameObject.Find("logoback") == null && mt.clickLock == false) 
         {
             Vector3 mousepos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             hit = Physics2D.Raycast(mousepos, Vector3.forward);

@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable {
 		mt.mode = mt.fmode = gameModes.emodes.none;
 		mt.player = mt.eplayer.none;
 		mt.sreturn = null;
-		mt.online = mt.cliclLock = mt.AI = mt.kick = mt.motion = mt.findVel = false;
+		mt.online = mt.clickLock = mt.AI = mt.kick = mt.motion = mt.findVel = false;
 		mt.scoreP1 = mt.scoreP2 = mt.countkick = mt.bid = mt.maxGoals = 0;
 		Scenes.RegisterAll ();
 	}

@@ -40,10 +40,10 @@ public class ShopTests : GameTest {
 		Load ("patterns_construct");
 		Tap ("cardconstruct_2_clear");
 		Assert.Contains ("Delete this skin?", Host.ScreenTexts ());
-		Assert.True (mt.cliclLock);
+		Assert.True (mt.clickLock);
 		Tap ("dialog_no");
 		Assert.Null (Find<win> ());
-		Assert.False (mt.cliclLock);
+		Assert.False (mt.clickLock);
 		Assert.Equal (1, PlayerPrefs.GetInt ("cardconstruct_2empty"));
 		Tap ("cardconstruct_2_clear");
 		Tap ("dialog_yes", 1.5f);

@@ -133,7 +133,7 @@ public class endlevel : MonoBehaviour {
  
  }
  void Update () {
-  if (Input.GetMouseButtonDown(0) && !mt.cliclLock){    
+  if (Input.GetMouseButtonDown(0) && !mt.clickLock){    
     RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector3.forward);
     if (hit.collider!=null){
     if (hit.collider.gameObject==button){

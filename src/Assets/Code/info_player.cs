@@ -30,7 +30,7 @@ public class info_player : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (Input.GetMouseButtonDown(0) && !mt.cliclLock){
+		if (Input.GetMouseButtonDown(0) && !mt.clickLock){
 			RaycastHit2D[] hit2D =Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector3.forward);
 
 			foreach(RaycastHit2D hit in hit2D){

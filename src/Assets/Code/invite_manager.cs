@@ -23,7 +23,7 @@ public class invite_manager : MonoBehaviour {
 
 	void ActionInvitationBoxUIClosed(AndroidActivityResult act){
 
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		if(act.code == AdroidActivityResultCodes.RESULT_FIRST_USER || act.code == AdroidActivityResultCodes.RESULT_OK){
 			Application.LoadLevel("game");
 		}

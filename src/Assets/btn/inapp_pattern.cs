@@ -37,7 +37,7 @@ public class inapp_pattern : MonoBehaviour {
 		}
 
 
-		if (Input.GetMouseButtonUp(0) && !mt.cliclLock && Time.time < timeTap)
+		if (Input.GetMouseButtonUp(0) && !mt.clickLock && Time.time < timeTap)
 		{
 			RaycastHit2D cast = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
 			

@@ -24,7 +24,7 @@ public class but_return : MonoBehaviour {
 	//***************************************************************
 	
 	void Update(){
-		if (Input.GetKeyDown(KeyCode.Escape) && mt.cliclLock == false && noEscape == false) { // если нажали ESC
+		if (Input.GetKeyDown(KeyCode.Escape) && mt.clickLock == false && noEscape == false) { // если нажали ESC
 			if (click != null) {
 				AudioSource.PlayClipAtPoint (click, Vector3.zero, 0.3f); // звук на нажатие кнопки
 			}
@@ -34,7 +34,7 @@ public class but_return : MonoBehaviour {
 
 		if (escape) {
 
-				if (Input.GetKeyDown (KeyCode.Escape) && mt.cliclLock == false) { // если нажали ESC
+				if (Input.GetKeyDown (KeyCode.Escape) && mt.clickLock == false) { // если нажали ESC
 						GameObject go = Instantiate (Resources.Load ("yesno"), Vector3.zero, new Quaternion ()) as GameObject;
 						win gowin = go.GetComponent<win> ();
 						gowin.OnResult += WinRes; // вызываем диалог
@@ -42,7 +42,7 @@ public class but_return : MonoBehaviour {
 				}
 		}
 		
-		if (Input.GetMouseButtonDown (0) && mt.cliclLock == false) { // если нажали ЛКМ и экран не заблокирован
+		if (Input.GetMouseButtonDown (0) && mt.clickLock == false) { // если нажали ЛКМ и экран не заблокирован
 			cam = Camera.main; 
 				
 			RaycastHit2D hit = Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), Vector3.forward); // кидаем луч палером из главной камеры в координату курсора

@@ -27,12 +27,12 @@ public class button : MonoBehaviour {
 	
 	void Update () {
 		
-		if (Input.GetMouseButtonDown (0) && mt.cliclLock == false) { //при нажатии на ЛКМ
+		if (Input.GetMouseButtonDown (0) && mt.clickLock == false) { //при нажатии на ЛКМ
 			tapTime = Time.time + 0.2f; // задаем переменной текущее временя плюм 200 миллисекунд
 			select = true; // и устанавливаем флаг "я нажат"
 		}
 
-		if (Input.GetMouseButtonUp (0) && mt.cliclLock == false) { //при поднятии ЛКМ
+		if (Input.GetMouseButtonUp (0) && mt.clickLock == false) { //при поднятии ЛКМ
 			select = false; // устанавливаем флаг - кнопка отпущена
 		}
 

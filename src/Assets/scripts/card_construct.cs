@@ -78,7 +78,7 @@ public class card_construct : MonoBehaviour
         {
             timeTap = Time.time + 0.15f;
         }
-        if (Input.GetMouseButtonUp(0) && !mt.cliclLock && Time.time < timeTap)
+        if (Input.GetMouseButtonUp(0) && !mt.clickLock && Time.time < timeTap)
         {
             Vector3 mp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 

@@ -26,7 +26,7 @@ public class chatsystem : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Input.GetMouseButtonDown (0) && mt.cliclLock == false) { //при нажатии на ЛКМ
+		if (Input.GetMouseButtonDown (0) && mt.clickLock == false) { //при нажатии на ЛКМ
 
 			Vector3 p = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hits = Physics2D.RaycastAll(p, Vector3.forward);

@@ -33,7 +33,7 @@ public class codeEnter:MonoBehaviour {
 	}
 
 	void Start () {
-		mt.cliclLock = true;
+		mt.clickLock = true;
 
 		float s = Camera.main.orthographicSize;
 		
@@ -46,7 +46,7 @@ public class codeEnter:MonoBehaviour {
 	
 	
 	public void res(eresult result){
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		
 		Destroy (this.gameObject);
 	}

@@ -18,11 +18,11 @@ public class win:MonoBehaviour {
 	}
 
 	void Start () {
-		mt.cliclLock = true;
+		mt.clickLock = true;
 	}
 
 	public void res(eresult result){
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		Destroy (this.gameObject);
 	}
 

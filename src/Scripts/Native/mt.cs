@@ -97,7 +97,7 @@ public static bool         findVel   =false;
 
 public static bool         online   =false;
 public static bool         isFirst;
-public static bool         cliclLock = false;
+public static bool         clickLock = false;
 
 public static List<string> sreturn     ;//costul redirect
 

@@ -75,7 +75,7 @@ public class settingsMainMenu : MonoBehaviour {
 			tlogin.text = loc.get("login");
 		}
 
-		if (Input.GetMouseButtonDown(0) && !mt.cliclLock)
+		if (Input.GetMouseButtonDown(0) && !mt.clickLock)
 		{
 			RaycastHit2D cast = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
 			

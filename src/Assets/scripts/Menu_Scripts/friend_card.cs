@@ -222,7 +222,7 @@ public class friend_card : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (Input.GetMouseButtonDown (0)&&!mt.cliclLock) {
+		if (Input.GetMouseButtonDown (0)&&!mt.clickLock) {
 			timeTap = Time.time + 0.15f;
 		}
 		if (Input.GetMouseButtonUp (0) && Time.time < timeTap) {

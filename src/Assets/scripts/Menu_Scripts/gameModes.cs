@@ -31,7 +31,7 @@ public class gameModes : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(Input.GetMouseButtonDown(0)&&!mt.cliclLock)
+		if(Input.GetMouseButtonDown(0)&&!mt.clickLock)
 		{
 			tapTime = Time.time+0.2f;
 			select = true;
@@ -45,7 +45,7 @@ public class gameModes : MonoBehaviour {
 		
 		if ((mt.online && isOnline) || !isOnline||isDebug) {
 			
-			if ((Input.GetMouseButtonUp (0) && !mt.cliclLock && Time.time < tapTime) || (Input.GetMouseButtonDown (0) && isLongTap)) {
+			if ((Input.GetMouseButtonUp (0) && !mt.clickLock && Time.time < tapTime) || (Input.GetMouseButtonDown (0) && isLongTap)) {
 				cam = Camera.main;
 				RaycastHit2D h = Physics2D.Raycast (cam.ScreenToWorldPoint (Input.mousePosition), Vector3.forward);			
 				if (h.collider != null) {
@@ -64,27 +64,27 @@ public class gameModes : MonoBehaviour {
 								AudioSource.PlayClipAtPoint (click,Vector3.zero,0.3f);
 							if (modes == emodes.blitz) {
 								Invoke ("match", invokeTime);
-								mt.cliclLock = true;
+								mt.clickLock = true;
 							}
                             if (modes == emodes.champ)
                             {
                                 Invoke("champ", invokeTime);
-                                mt.cliclLock = true;
+                                mt.clickLock = true;
                             }
                             if (modes == emodes.friend)
                             {
                                 Invoke("friend", invokeTime);        
-                                mt.cliclLock = true;
+                                mt.clickLock = true;
                             }
                             if (modes == emodes.ai)
                             {
                                 Invoke("ai", invokeTime);
-                                mt.cliclLock = true;
+                                mt.clickLock = true;
                             }
                             if (modes == emodes.twoplayers)
                             {
                                 Invoke("twoplayers", invokeTime);
-                                mt.cliclLock = true;
+                                mt.clickLock = true;
                             }
 							
 						}
@@ -121,12 +121,12 @@ public class gameModes : MonoBehaviour {
 	
 	void NoLock()
 	{
-		mt.cliclLock = false;
+		mt.clickLock = false;
 	}
 	
 	void match()
 	{
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		fox.LeaveRoom ();
 		mt.mode = modes;
 		Application.LoadLevel (scene);
@@ -134,17 +134,17 @@ public class gameModes : MonoBehaviour {
 	
 	void champ()
 	{
-        mt.cliclLock = false;
+        mt.clickLock = false;
 		fox.LeaveRoom ();
 		mt.mode = modes;
 		Application.LoadLevel (scene);
-        mt.cliclLock = false;
+        mt.clickLock = false;
 		
 	}
 	
     void friend()
     {
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		fox.LeaveRoom ();
 		mt.mode = modes;
 		SA_Singleton<GooglePlayRTM>.instance.OpenInvitationBoxUI(1, 1);
@@ -152,7 +152,7 @@ public class gameModes : MonoBehaviour {
 	
 	void ai()
 	{
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		fox.LeaveRoom ();
 		mt.mode = modes;
 		Application.LoadLevel (scene);
@@ -160,7 +160,7 @@ public class gameModes : MonoBehaviour {
 
 	void twoplayers()
 	{
-		mt.cliclLock = false;
+		mt.clickLock = false;
 		fox.LeaveRoom ();
 		mt.mode = modes;
 		Application.LoadLevel (scene);

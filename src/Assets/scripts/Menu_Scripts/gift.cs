@@ -9,7 +9,7 @@ public class gift : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(Input.GetMouseButtonDown(0)&&!mt.cliclLock){
+		if(Input.GetMouseButtonDown(0)&&!mt.clickLock){
 			RaycastHit2D h = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector3.forward);
 
 			if(h.collider!=null)
