@@ -420,10 +420,7 @@ public class streaming : MonoBehaviour
 	public void UpdatePos(){
 		if (mt.player == mt.eplayer.player1){
 			foreach(id_stream id in mt.mscript.gos){
-				string id_id = id.id;
-				Vector2 vel = id.rigidbody2D.velocity;
-				Vector3 pos = id.transform.localPosition;	
-				AddActionVelocity(id_id,vel,pos);
+				AddActionVelocity(id.id,id.rigidbody2D.velocity,id.transform.localPosition);
 			}
 		}
 	}

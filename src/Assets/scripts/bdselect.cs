@@ -72,7 +72,7 @@ public class bdselect : MonoBehaviour {
 			leng = (len-1) * width;
 		}
 		//скины easy
-		if ((int)type == (int)manager_skin.etype.easy) {
+		if (type == manager_skin.etype.easy) {
 			len = msd.Easy.Length;
 			int i = 0;
 			foreach (Sprite _spr in msd.Easy) {

@@ -40,8 +40,7 @@ public static Vector2 Angle2Vector(float angle, int type)
 		x = Mathf.Cos(angle*Mathf.PI/180f);
 		y = Mathf.Sin(angle*Mathf.PI/180f);
 	}
-	Vector2 vector = new Vector2(x,y);	
-	return vector;
+	return new Vector2(x,y);
 }
 //--------------------------------
 public static gameModes.emodes mode;//mode of games
@@ -293,14 +292,13 @@ public static Sprite CreateSpriteFromTexture(Texture2D tex)
 	
 public static void CreateSpriteFromTexture(Texture2D tex, out Sprite sp)
 {
-	Sprite theSprite = null;
 	if (tex != null)
 	{
 		int texWidth = tex.width;
 		int texHeight = tex.height;
 		sp= Sprite.Create(tex, new Rect(0, 0, texWidth, texHeight), new Vector2(0.5f, 0.5f), (float)(texWidth + texHeight) / 2);
 	}else{
-		sp = theSprite;
+		sp = null;
 	}
 }
 	

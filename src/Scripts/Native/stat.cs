@@ -28,7 +28,7 @@ public TextMesh exp_t;
 		int max_level_exp = mt.Get_next_exp();
 		exp_t.text = level_experience.ToString()+" / "+max_level_exp.ToString();
 		
-		float v = (float)level_experience/(float)max_level_exp;
+		float v = (float)level_experience/max_level_exp;
 		exp_p.transform.localScale = new Vector3(v,1f,1f); 
 		
 	}

@@ -53,7 +53,7 @@ public class lobby : MonoBehaviour {
 		if(mt.user2.name!=string.Empty){
 			userName2.text = mt.user2.name;		
 		}
-		SetSkin(mt.user2.typeskin,(int)mt.user2.numskin,fskin2,bskin2);
+		SetSkin(mt.user2.typeskin,mt.user2.numskin,fskin2,bskin2);
 
 	}
 

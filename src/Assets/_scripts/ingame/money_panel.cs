@@ -39,7 +39,7 @@ public class money_panel : MonoBehaviour {
 
 		if (Input.GetMouseButtonDown(0) && !mt.clickLock)
 		{
-			RaycastHit2D cast = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
+			RaycastHit2D cast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
 			
 			if (cast.collider != null)
 			{

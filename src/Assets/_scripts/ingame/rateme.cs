@@ -16,7 +16,7 @@ public class rateme : MonoBehaviour {
 	void Update () {
 		if (Input.GetMouseButtonDown(0) && !mt.clickLock)
 		{
-			RaycastHit2D cast = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
+			RaycastHit2D cast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
 			
 			if (cast.collider != null)
 			{
