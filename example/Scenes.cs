@@ -152,7 +152,7 @@ public static partial class Scenes {
 		con.debug = Text ("connection_debug", 0, -4.5f, "", c.transform);
 		con.debug.gameObject.SetActive (false);
 		con.version = 1;
-		con.market = "market://details?id=com.sylazo.minihockey";
+		con.market = Market;
 		con.inviteManager = Host.Prefab ("inviteManager", go => go.AddComponent<invite_manager> ());
 		con.billingManager = Host.Prefab ("billingManager", go => go.AddComponent<billing_manager> ());
 		Obj ("prepare", 0, 0).AddComponent<prepare> ();
@@ -215,7 +215,7 @@ public static partial class Scenes {
 		s.totalgames = Text ("games", 0, -2, "");
 		s.exp_p = Obj ("exp_bar", 0, -3);
 		s.exp_t = Text ("exp", 0, -3, "");
-		Button<but_return> ("back", -7.3f, 4.4f, "<");
+		Button<but_return> ("back", BackButton.x, BackButton.y, "<");
 	}
 
 	// ---- "game": the match

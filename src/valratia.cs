@@ -293,7 +293,7 @@ public class valratia : MonoBehaviour
         scro = Screen.orientation;
         if (scro == ScreenOrientation.Portrait || scro == ScreenOrientation.PortraitUpsideDown)
         { Port.SetActive(true); }
-        if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+        if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
         { Lands.SetActive(true);
             float cw = 1.78f * Camera.main.orthographicSize / 5.28f;
             gameObject.transform.localScale = new Vector3(cw, cw, cw);
@@ -306,7 +306,7 @@ public class valratia : MonoBehaviour
             float cw = Camera.main.orthographicSize / 5.28f;
             gameObject.transform.localScale = new Vector3(cw, cw, cw);
         }
-        if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+        if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
         { Lands.SetActive(true); Port.SetActive(false);
             float cw = 1.78f * Camera.main.orthographicSize / 5.28f;
             gameObject.transform.localScale = new Vector3(cw, cw, cw);
@@ -371,7 +371,7 @@ public class valratia : MonoBehaviour
                 float cw = Camera.main.orthographicSize / 5.28f;
                 gameObject.transform.localScale = new Vector3(cw, cw, cw);
             }
-            if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+            if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
             { Lands.SetActive(true); Port.SetActive(false);
                 float cw = Camera.main.orthographicSize * hide / 5.28f;
                 gameObject.transform.localScale = new Vector3(cw, cw, cw);
@@ -384,7 +384,7 @@ public class valratia : MonoBehaviour
                     float cw = Camera.main.orthographicSize / 5.28f;
                     gameObject.transform.localScale = new Vector3(cw, cw, cw);
                 }
-                if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+                if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
                 { Lands.SetActive(true); Port.SetActive(false);
                     float cw = Camera.main.orthographicSize * hide / 5.28f;
                     gameObject.transform.localScale = new Vector3(cw, cw, cw);
@@ -611,7 +611,7 @@ public class valratia : MonoBehaviour
                     scale = Camera.main.orthographicSize / 5.28f;
                     pos = new Vector3(-0.5F, 3.2f, 0);
                 }
-                if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+                if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
                 {
                     scale = Camera.main.orthographicSize * 2.2f / 5.28f;
                     pos = new Vector3(1.3f, 1.65f, 0);
@@ -633,7 +633,7 @@ public class valratia : MonoBehaviour
                     scale = Camera.main.orthographicSize * 0.8f / 5.28f;
                     pos = new Vector3(i * 1.4f - 1.9f, 1.2f, 0);
                 }
-                if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+                if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
                 {
                     scale = Camera.main.orthographicSize * 1.18f / 5.28f;
                     pos = new Vector3(i * 1.7f - 0.4f, -0.3f, 0);
@@ -655,7 +655,7 @@ public class valratia : MonoBehaviour
                     scale = Camera.main.orthographicSize * 0.8f / 5.28f;
                     pos = new Vector3(i * 1.4f - 1.9f, -0.5f, 0);
                 }
-                if (scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
+                if (scro == ScreenOrientation.Landscape || scro == ScreenOrientation.LandscapeLeft || scro == ScreenOrientation.LandscapeRight)
                 {
                     scale = Camera.main.orthographicSize * 1.18f / 5.28f;
                     pos = new Vector3(i * 1.7f - 0.4f, -1.46f, 0);

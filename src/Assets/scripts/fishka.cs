@@ -398,7 +398,7 @@ public class fishka : MonoBehaviour {
 			
 			vol = (vol * 0.5f) / (1);
 
-			AudioSource.PlayClipAtPoint(aborder[Random.Range(0, aborder.Length)], new Vector3(0, 0, 0), vol);
+			AudioSource.PlayClipAtPoint(aborder[Random.Range(0, aborder.Length)], Vector3.zero, vol);
 
 		}
 
@@ -416,7 +416,7 @@ public class fishka : MonoBehaviour {
 			
 			vol = (vol * 0.5f) / (5);
 			
-			AudioSource.PlayClipAtPoint(afishka[Random.Range(0, afishka.Length)], new Vector3(0, 0, 0), vol);
+			AudioSource.PlayClipAtPoint(afishka[Random.Range(0, afishka.Length)], Vector3.zero, vol);
 			
 		}
 		
@@ -427,7 +427,7 @@ public class fishka : MonoBehaviour {
 		
 		if (obj.tag == "shtanga" && ashatga.Length > 0) {
 						
-			AudioSource.PlayClipAtPoint(ashatga[Random.Range(0, ashatga.Length)], new Vector3(0, 0, 0), 0.3f);
+			AudioSource.PlayClipAtPoint(ashatga[Random.Range(0, ashatga.Length)], Vector3.zero, 0.3f);
 			
 		}
 
@@ -477,7 +477,7 @@ public class fishka : MonoBehaviour {
 	public void aout () {
 
 		inIsAnim = false;
-		newPos = new Vector2(0, 0);
+		newPos = Vector2.zero;
 		
 	}
 	

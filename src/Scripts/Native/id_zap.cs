@@ -73,7 +73,7 @@ public class id_zap : MonoBehaviour {
 						if(child.name == "forward")
 						{
 							child.GetComponent<SpriteRenderer>().sprite = msd.PremiumS2[num_skin];
-							child.transform.localPosition = new Vector2(0f,0f);
+							child.transform.localPosition = Vector2.zero;
 							child.GetComponent<SpriteRenderer>().sortingOrder = 2;
 						}
 					}
@@ -105,7 +105,7 @@ public class id_zap : MonoBehaviour {
 						if(child.name == "forward")
 						{
 							child.GetComponent<SpriteRenderer>().sprite = msd.S3dS2[num_skin];
-							child.transform.localPosition = new Vector2(0f,0f);
+							child.transform.localPosition = Vector2.zero;
 							child.GetComponent<SpriteRenderer>().sortingOrder = 4;
 						}
 					}

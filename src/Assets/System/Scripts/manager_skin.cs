@@ -21,8 +21,8 @@ public class manager_skin : MonoBehaviour {
 			 shadow.sprite	= msd.mainSh[num_body];
 			 blik.sprite	= msd.mainSp[num_body];
 		 }
-		 skin1.transform.localRotation = Quaternion.Euler(0,0,0);
-		 skin2.transform.localRotation = Quaternion.Euler(0,0,0);
+		 skin1.transform.localRotation = Quaternion.identity;
+		 skin2.transform.localRotation = Quaternion.identity;
 		 if(type == etype.easy){
 			 skin1.enabled	= true;
 			 skin2.enabled	= false;
