@@ -4,7 +4,7 @@ using ChartboostSDK;
 using UnityEngine;
 using Xunit;
 
-// Google Play friend games and invitations (issue 6); ads, exit, Facebook and rating (issue 8).
+// Google Play friend games and invitations; ads, exit, Facebook and rating.
 public class PluginTests : GameTest {
 
 	public PluginTests () {
