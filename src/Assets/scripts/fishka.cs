@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using unetwork;
 
 public class fishka : MonoBehaviour {
 
