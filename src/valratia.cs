@@ -34,8 +34,6 @@ public class valratia : MonoBehaviour
     public Sprite Your_ico;
     public Sprite exit_ico;
     private bool _exit_ = false;
-    private static Dictionary<string, int> ms;
-    private static Dictionary<string, int> mu;
 
     public struct advgames
     {

@@ -284,5 +284,4 @@ public class settingsMainMenu : MonoBehaviour {
 		}
 	}
 
-	static Dictionary<string, int> mn; 
 }
