@@ -644,7 +644,7 @@ public class streaming : MonoBehaviour
 									id.GetComponent<manager_skin>().SetSkin(esk,esk_p,esk_b);
 									
 									
-									id.GetComponent<manager_position>().SetReverPos(esk_pos);									
+									id.GetComponent<manager_position>().SetReversePos(esk_pos);									
 									
 									
 									
@@ -688,33 +688,33 @@ public class streaming : MonoBehaviour
 					timeBuffer = timeSrv;
 					
 					if (idSrv == "player1_0"){
-						AddActionIDStreem("player2_0",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_0",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_1"){
-						AddActionIDStreem("player2_1",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_1",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_2"){
-						AddActionIDStreem("player2_2",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_2",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_3"){
-						AddActionIDStreem("player2_3",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_3",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					//---------------
 					if (idSrv == "player2_0"){
-						AddActionIDStreem("player1_0",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_0",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_1"){
-						AddActionIDStreem("player1_1",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_1",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_2"){
-						AddActionIDStreem("player1_2",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_2",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_3"){
-						AddActionIDStreem("player1_3",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_3",id_stream.eaction.kick,posSrv,velSrv, timeSrv);
 					}
 					//----------------
 					if (idSrv == "ball"){
-						AddActionIDStreem("ball",id_stream.eaction.kick,posSrv,velSrv, timeSrv);				
+						AddActionIDStream("ball",id_stream.eaction.kick,posSrv,velSrv, timeSrv);				
 					}								
 				}
 				//VELOCITY
@@ -725,31 +725,31 @@ public class streaming : MonoBehaviour
 					float timeSrv = nulltime + float.Parse(actionsRev[i+7]) - snulltime + buffer_time;
 					timeBuffer = timeSrv;
 					if (idSrv == "player1_0"){
-						AddActionIDStreem("player2_0",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_0",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_1"){
-						AddActionIDStreem("player2_1",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_1",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_2"){
-						AddActionIDStreem("player2_2",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_2",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_3"){
-						AddActionIDStreem("player2_3",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_3",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}				
 					if (idSrv == "player2_0"){
-						AddActionIDStreem("player1_0",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_0",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_1"){
-						AddActionIDStreem("player1_1",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_1",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_2"){
-						AddActionIDStreem("player1_2",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_2",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_3"){
-						AddActionIDStreem("player1_3",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_3",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);
 					}				
 					if (idSrv == "ball"){
-						AddActionIDStreem("ball",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);				
+						AddActionIDStream("ball",id_stream.eaction.velocity,posSrv,velSrv, timeSrv);				
 					}											
 				}
 				//ARROW
@@ -760,31 +760,31 @@ public class streaming : MonoBehaviour
 					float timeSrv = nulltime + float.Parse(actionsRev[i+7]) - snulltime + buffer_time;
 					timeBuffer = timeSrv;
 					if (idSrv == "player1_0"){
-						AddActionIDStreem("player2_0",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_0",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_1"){
-						AddActionIDStreem("player2_1",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_1",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_2"){
-						AddActionIDStreem("player2_2",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_2",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_3"){
-						AddActionIDStreem("player2_3",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_3",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}				
 					if (idSrv == "player2_0"){
-						AddActionIDStreem("player1_0",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_0",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_1"){
-						AddActionIDStreem("player1_1",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_1",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_2"){
-						AddActionIDStreem("player1_2",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_2",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_3"){
-						AddActionIDStreem("player1_3",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_3",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);
 					}				
 					if (idSrv == "ball"){
-						AddActionIDStreem("ball",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);				
+						AddActionIDStream("ball",id_stream.eaction.arrow,posSrv,velSrv, timeSrv);				
 					}							
 				}
 				//TELEPORT
@@ -795,31 +795,31 @@ public class streaming : MonoBehaviour
 					float timeSrv = nulltime + float.Parse(actionsRev[i+5]) - snulltime + buffer_time;
 					timeBuffer = timeSrv;
 					if (idSrv == "player1_0"){
-						AddActionIDStreem("player2_0",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_0",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_1"){
-						AddActionIDStreem("player2_1",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_1",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_2"){
-						AddActionIDStreem("player2_2",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_2",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player1_3"){
-						AddActionIDStreem("player2_3",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player2_3",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}				
 					if (idSrv == "player2_0"){
-						AddActionIDStreem("player1_0",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_0",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_1"){
-						AddActionIDStreem("player1_1",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_1",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_2"){
-						AddActionIDStreem("player1_2",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_2",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}
 					if (idSrv == "player2_3"){
-						AddActionIDStreem("player1_3",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
+						AddActionIDStream("player1_3",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);
 					}				
 					if (idSrv == "ball"){
-						AddActionIDStreem("ball",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);				
+						AddActionIDStream("ball",id_stream.eaction.teleport,posSrv,velSrv, timeSrv);				
 					}
 				}
 				//GOAL				
@@ -889,7 +889,7 @@ public class streaming : MonoBehaviour
 		}
 	}
 	
-	public void AddActionIDStreem(string id, id_stream.eaction acti, Vector3 pos, Vector3 vel, float stime){
+	public void AddActionIDStream(string id, id_stream.eaction acti, Vector3 pos, Vector3 vel, float stime){
 		foreach(id_stream s in mt.mscript.gos){
 			if (s!= null){
 				if (s.id == id){

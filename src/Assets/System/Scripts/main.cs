@@ -499,7 +499,7 @@ public class main : MonoBehaviour {
 				if(m.GetComponent<fishka>().player == mt.eplayer.player2){
 					m.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy,num,0);
 					if(mt.mode == gameModes.emodes.ai){
-						m.GetComponent<manager_position>().SetReverPos(po);
+						m.GetComponent<manager_position>().SetReversePos(po);
 					}
 				}
 			}

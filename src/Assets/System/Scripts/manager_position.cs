@@ -21,7 +21,7 @@ public class manager_position : MonoBehaviour {
 			SetPos(cp);
 		}else
 		{
-			SetReverPos(cp);
+			SetReversePos(cp);
 		}
 		GetComponent<id_stream>().pos = transform.localPosition;
 	}
@@ -38,7 +38,7 @@ public class manager_position : MonoBehaviour {
 		GetComponent<id_stream>().pos = transform.localPosition;
 	}
 	
-	public void SetReverPos(int ipos)
+	public void SetReversePos(int ipos)
 	{
 		if(ipos<pos.Length && ipos>-1)
 		{
